@@ -60,7 +60,7 @@ public class EntryManager : Singleton<EntryManager> {
 			// The first skill sharing the effect type decides the path; an active skill swaps out
 			// that entry, so the list never holds two actives of one type.
 			if( battle_skill_list[i].eff_type == _skill.eff_type ){
-				if( _skill.p_a_type == 1 ){	// pasive
+				if( _skill.p_a_type == 0 ){	// pasive
 					
 					int passiveCount = 0;
 					for( int j = 0; j < battle_skill_list.Count; ++j ){

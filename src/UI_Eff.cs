@@ -1,5 +1,4 @@
 using UnityEngine;
-using TankDB;
 
 /// <summary>
 /// Shared UI helpers: the press-shrink effect, tank spawning on stands with grade auras, and

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TankDB;
 
 /// <summary>
 /// Garage screen; its only action goes back to Deploy.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using SimpleJSON;
-using TankDB;
 
 public class UI_GetTank : MonoBehaviour{
 	private bool isLotteryPlaying;

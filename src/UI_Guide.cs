@@ -184,7 +184,7 @@ public class UI_Guide : MonoBehaviour {
                 tankIcoObj.GetComponent<UISprite>().color = new Color(1,1,1,0.5f);
                 prevSelectedBtn = tankIcoObj;               
                 
-                Immortal<UI_Eff>.instance.SpawnTankAtAnchor(ref tankObj, tankPlate, "guide", v.Key);
+                Immortal<UI_Eff>.instance.SpawnTankAtAnchor(ref tankObj, tankPlate, "guide", v.Key, 0, true);
                 SetGuideTankInfoLabel(v.Key);
 
                 // The left and right tracks get the same speed but different GearStatus values.
@@ -248,7 +248,7 @@ public class UI_Guide : MonoBehaviour {
 
 
     void SetGuideTankInfoLabel(int tankID) {
-        TankDB.TankInfo tankInfo = StaticDataManager.GetTankInfo(tankID);
+        TankDB.TankInfo tankInfo = StaticDataManager.GetTankInfo(tankID, true);
 
         // The layout is name and type on the first line, then attack, defence and hp, then a blank
         // line and the description. Name and description are localization keys, not display text.
@@ -303,7 +303,7 @@ public class UI_Guide : MonoBehaviour {
 
         RemoveTankObj();
         int modelID = prevSelectedBtn.GetComponent<TankIcon>().GetTankModelID();
-        Immortal<UI_Eff>.instance.SpawnTankAtAnchor(ref tankObj, tankPlate, "guide", modelID);
+        Immortal<UI_Eff>.instance.SpawnTankAtAnchor(ref tankObj, tankPlate, "guide", modelID, 0, true);
         SetGuideTankInfoLabel(modelID);
 
         tankObj.transform.Find("LeftTrack").GetComponent<MoveTrack>().speed = 1.5f;

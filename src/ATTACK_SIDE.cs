@@ -1,0 +1,9 @@
+/// <summary>
+/// StageDB firstAttack: 0 is the player, 1 the enemy. OUR is the spelling UI_Battle uses.
+/// </summary>
+public enum ATTACK_SIDE
+{
+	_OUR = 0,
+	_ENEMY = 1,
+	OUR = _OUR,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// PlayerPrefs "language".
+/// </summary>
+public enum GAME_LANGUAGE_TYPE
+{
+	Kor = 0,
+	Eng = 1,
+}

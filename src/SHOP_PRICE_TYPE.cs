@@ -1,0 +1,6 @@
+public enum SHOP_PRICE_TYPE
+{
+	_GOLD,
+	_MEDAL,
+	_CORE,
+}

@@ -1,0 +1,8 @@
+public enum SHOP_TAB_TYPE
+{
+	_COIN,
+	_FUEL,
+	_CORE,
+	_MEDAL,
+	_BOOSTER,
+}

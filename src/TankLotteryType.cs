@@ -1,0 +1,6 @@
+public enum TankLotteryType
+{
+	_TYPE_GOLD,
+	_TYPE_MEDAL,
+	_TYPE_CORE,
+}
