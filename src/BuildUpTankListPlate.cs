@@ -104,6 +104,8 @@ public class BuildUpTankListPlate : MonoBehaviour
 		// resPlate risrorce init
 		this.resTankIconSlot = Resources.Load(GameDefine.UIPrefabPath + "TankIcon") as GameObject;		
 		this.grid = transform.FindChild("Scroll View/Grid").GetComponent<UIGrid>();
+		// The garage's grid sorts its icons by name (set on the prefab's grid).
+		this.grid.sorting = UIGrid.Sorting.Alphabetic;
 		
 		this.buildUpTankIconSlot = tankInfoPlate.transform.Find("BuildUpInfo/TankIcon").gameObject;
 		this.resourceTankIconSlot = tankInfoPlate.transform.Find("ResourceInfo/TankIcon").gameObject;
@@ -785,7 +787,7 @@ public class BuildUpTankListPlate : MonoBehaviour
 			}
 
 			// The grid orders icons by object name, so each name is a four-digit key: D4 padding
-			// keeps string order equal to number order.
+			// keeps string order equal to number order. The birthID after it tells the tanks apart.
 			if(sortType == 0){
 				resTankIcon.name = string.Empty + GetSortName_lv(kv.Value.lv);
 			}
@@ -795,6 +797,7 @@ public class BuildUpTankListPlate : MonoBehaviour
 			else if(sortType == 2){
 				resTankIcon.name = string.Empty + GetSortName_type(StaticDataManager.GetTankInfo(kv.Value.modelID, true).type); 
 			}
+			resTankIcon.name += "_" + kv.Value.birthID;
 			this.grid.AddChild(resTankIcon.transform);
 			resTankIcon.transform.localScale = new Vector3(1f, 1f, 1f);
 			resTankIcon.GetComponent<TankIcon>().InitTankIcon(kv.Value, tankInfo);

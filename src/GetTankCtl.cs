@@ -298,7 +298,7 @@ public class GetTankCtl : MonoBehaviour {
             UI_UserDataLabel.instance.SetLabel_Core();
           }
           else {
-            GameObject.Find("UI_Gettank").GetComponent<BuildUpTankListPlate>().CallPopupMsgBox(jsonNode["msg"]);
+            GameObject.Find("UI_Gettank").GetComponent<UI_GetTank>().CallPopupMsgBox(jsonNode["msg"]);
           }
         } break;
 

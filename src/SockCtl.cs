@@ -66,12 +66,23 @@ public class SockCtl {
 
 	void ReadLoop(object socket){
 		try{
-			StreamReader sr = new StreamReader(((TcpClient)socket).GetStream(), Encoding.UTF8);
-			string line;
-			while( (line = sr.ReadLine()) != null ){
+			NetworkStream stream = ((TcpClient)socket).GetStream();
+			Decoder decoder = Encoding.UTF8.GetDecoder();
+			byte[] bytes = new byte[65536];
+			char[] chars = new char[65536];
+			string rest = "";
+			int count;
+			while( (count = stream.Read(bytes, 0, bytes.Length)) > 0 ){
+				string[] lines = (rest + new string(chars, 0, decoder.GetChars(bytes, 0, count, chars, 0))).Split('\n');
+				rest = lines[lines.Length - 1];
 				lock( received ){
-					received.Enqueue(line);
-					Monitor.PulseAll(received);
+					for( int i = 0; i < lines.Length - 1; i++ ){
+						received.Enqueue(lines[i]);
+					}
+					// A reply of several lines comes in one piece: Send wakes when all of it is in.
+					if( rest == "" && !stream.DataAvailable ){
+						Monitor.PulseAll(received);
+					}
 				}
 			}
 		}catch( Exception ){}
@@ -84,8 +95,8 @@ public class SockCtl {
 	}
 
 	/// <summary>
-	/// Sends one message and waits a moment for the first line of its reply, so the reply is
-	/// handed on in the next frame. False when the server can't be reached.
+	/// Sends one message and waits a moment for its reply (all the lines that come together), so
+	/// the reply is handed on in the next frame. False when the server can't be reached.
 	/// </summary>
 	public bool Send(string msg){
 		if( !Connect() ){

@@ -143,7 +143,6 @@ public class Server {
 		try {
 			var stream = c.GetStream();
 			var reader = new StreamReader(stream, utf8);
-			var writer = new StreamWriter(stream, utf8) { NewLine = "\n", AutoFlush = true };
 			var s = new Session();
 			string line;
 			while ((line = reader.ReadLine()) != null) {
@@ -152,7 +151,9 @@ public class Server {
 					Handle(s, line);
 					Save();
 				}
-				foreach (var o in s.lines) writer.WriteLine(o.ToJsonString(WireJson));
+				// All the lines of a reply in one write, so they arrive together.
+				byte[] reply = utf8.GetBytes(string.Concat(s.lines.Select(o => o.ToJsonString(WireJson) + "\n")));
+				stream.Write(reply, 0, reply.Length);
 				s.lines.Clear();
 			}
 		} catch (IOException) {

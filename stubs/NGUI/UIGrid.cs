@@ -1,9 +1,16 @@
-// Stand-in for NGUI's UIGrid, UIScrollView and UIDragScrollView: a grid keeps its children in the order they were added.
+// Stand-in for NGUI's UIGrid, UIScrollView and UIDragScrollView: a grid keeps its children in the order they were added, or by name when set to sort.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour {
+	public enum Sorting { None, Alphabetic }
+
 	const float cellWidth = 200f;	// NGUI's default cell, one row
+
+	/// <summary>NGUI's inspector setting: None keeps the order added, Alphabetic orders by name.</summary>
+	public Sorting sorting = Sorting.None;
 
 	readonly List<Transform> cells = new List<Transform>();
 
@@ -21,12 +28,12 @@ public class UIGrid : MonoBehaviour {
 
 	/// <summary>
 	/// Forgets children destroyed or moved elsewhere and lines the active ones up one cell apart, in
-	/// order.
+	/// order: the order added, or by name when sorting (equal names keep the order added).
 	/// </summary>
 	public virtual void Reposition() {
 		cells.RemoveAll(t => t == null || t.parent != transform);
 		int i = 0;
-		foreach (Transform t in cells) {
+		foreach (Transform t in sorting == Sorting.Alphabetic ? cells.OrderBy(c => c.name, StringComparer.Ordinal) : (IEnumerable<Transform>)cells) {
 			if (t.gameObject.activeSelf) t.localPosition = new Vector3(cellWidth * i++, 0f, 0f);
 		}
 	}
