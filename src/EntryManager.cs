@@ -119,14 +119,14 @@ public class EntryManager : Singleton<EntryManager> {
 		battle_skill_list.Clear();
 	}
 	/// <summary>
-	/// Enemy levels and need-fuel are left as they were; GetBattleMemberNeedFuel keeps counting old
-	/// costs until the slots are set again.
+	/// Enemy levels are left as they were.
 	/// </summary>
 	public void InitBattleMember(){
 
 		for( int i = 0; i < 9; ++i ){
 			battle_memberID[i] = -1;
 			battle_memberID_enemy[i] = -1;
+			battle_member_needFuel[i] = 0;
 		}
 	}
 	public void InitBattleMember_OnlyEnemy(){
