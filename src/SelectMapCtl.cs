@@ -299,9 +299,9 @@ public class SelectMapCtl : MonoBehaviour
 				// For codes other than OK or NO the popup opens with an empty message.
 				string alertMsg = string.Empty;
 				if(code == "OK"){
-					alertMsg = string.Format(StaticDataManager.GetTxtLocalizeInfo("ADS_RESULT_OK").txt, vNode["msg"]);
+					alertMsg = string.Format(StaticDataManager.GetTxtLocalizeInfo("ADS_RESULT_OK").txt, gold);
 				}else if(code == "NO"){
-					alertMsg = string.Format(StaticDataManager.GetTxtLocalizeInfo("ADS_RESULT_NO").txt, vNode["msg"]);
+					alertMsg = string.Format(StaticDataManager.GetTxtLocalizeInfo("ADS_RESULT_NO").txt, gold);
 				}
 				
 				vUiCamaraObj = GameObject.Find("UI_SelectMap");

@@ -718,15 +718,15 @@ public class UI_Battle : MonoBehaviour
         //로비에서 스킬을 없앤 것을 넣어줌
         for (int i = 0; i < Singleton<EntryManager>.instance.GetBattleSkillInfoList().Count; i++)
         {
-            if (i == 0)
+            if (i == 0 && tempSkillID1 != SkillID._NONE)
             {
                 Singleton<EntryManager>.instance.GetBattleSkillInfoList()[0].id = tempSkillID1;
             }
-            else if (i == 1)
+            else if (i == 1 && tempSkillID2 != SkillID._NONE)
             {
                 Singleton<EntryManager>.instance.GetBattleSkillInfoList()[1].id = tempSkillID2;
             }
-            else if (i == 2)
+            else if (i == 2 && tempSkillID3 != SkillID._NONE)
             {
                 Singleton<EntryManager>.instance.GetBattleSkillInfoList()[2].id = tempSkillID3;
             }
