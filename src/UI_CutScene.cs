@@ -1053,8 +1053,8 @@ public class UI_CutScene : MonoBehaviour {
 					InstanceDataManager.userAccountData.scenarioStep = 19;
 				}
 				break;
-			// These stages leave through BattleFromCargo instead of naming a scene here. Their
-			// scene name is set later by SceneFadeInEnd_Cargo.
+			// These stages leave through BattleFromCargo instead of naming a scene here;
+			// BattleFromCargo names it.
 			case 3020:
 				if (InstanceDataManager.userAccountData.scenarioStep == 19) {
 					InstanceDataManager.userAccountData.scenarioStep = 20;
@@ -1201,6 +1201,7 @@ public class UI_CutScene : MonoBehaviour {
 	/// uses 20 and starts the explosion chain 1s in.
 	/// </summary>
 	void BattleFromCargo(){
+		SetNextSceneName (Singleton<EntryManager>.instance.GetStageID () == 5050 ? "Deploy" : "Battle");
 		float tankMoveX = 12f;
 		float toNextTime = 4f;
 		if (Singleton<EntryManager>.instance.GetStageID () == 5030) {
@@ -1214,9 +1215,9 @@ public class UI_CutScene : MonoBehaviour {
 			Invoke ("ExplosionEffPlay", 1f);
 		}
 		SoundManager.instance.PlayEffSound ("eff17");
-		// Looks up "HomeBack" by name, which only finds active objects, so it must still be
-		// visible when this runs.
-		GameObject.Find ("HomeBack").SetActive(false);
+		// On 5030, 5045 and 5050 "HomeBack" may still be hidden (name lookups find only active
+		// objects), so the one Awake hid is used.
+		(optObject != null ? optObject : GameObject.Find ("HomeBack")).SetActive(false);
 		CutSceneCtl.instance.battleBG.SetActive (true);
 		CutSceneCtl.instance.PlayTankMove (tankMoveX, 7.5f);
 		CutSceneCtl.instance.LastCamAniPlay ();
