@@ -49,6 +49,7 @@ sealed class GameRun : IDisposable {
 		};
 		start.Environment["GAME_SERVER"] = "127.0.0.1:" + Server.Port;
 		start.Environment["GAME_PREFS"] = Path.Combine(dir, "prefs.json");
+		start.Environment["LC_ALL"] = "C";	// the device language: English texts
 		return Process.Start(start);
 	}
 
