@@ -1228,7 +1228,7 @@ public class BuildUpTankListPlate : MonoBehaviour
 
 	private void LimitBreakTutoEnd()
 	{
-		FadePanelCtrl.instance.FadeInEnd(this, "BattleStart");
+		FadePanelCtrl.instance.FadeInEnd(this, "LimitBreakTutoEnd");
 		CrossCtl.instance.GoOtherScene("Scenario_CutScene_1050_End");
 	}
 	

@@ -165,6 +165,7 @@ public class UI_Lobby : MonoBehaviour {
 				InstanceDataManager.tutorial_Step = 0;
 
 				InstanceDataManager.userAccountData.scenarioStep = 6;
+				CrossCtl.instance.SendScenarioSetpReq();
 				if( PlayerPrefs.GetInt("language") == 1 )
 				{
 					// Language 1 needs a different countdown label position. Tutorial_End sets it
@@ -172,6 +173,7 @@ public class UI_Lobby : MonoBehaviour {
 					transform.Find("Tutorial2_Step9(Clone)/messageBox/TimeLabelSec").localPosition = new Vector3(100,-118,0);
 				}
 				// Calls Tutorial_End once a second to run the countdown shown on the step-9 label.
+				preAsset.transform.Find("messageBox/TimeLabelSec").GetComponent<UILabel>().text = "5";	// the count the prefab's label starts at
 				InvokeRepeating("Tutorial_End", 1,1);
 			}
 		}
