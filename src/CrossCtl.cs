@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Reflection;
 using SimpleJSON;
 
 /// <summary>
@@ -8,21 +7,7 @@ using SimpleJSON;
 /// changes scenes, runs the fuel timer, sends the requests the scripts leave to it, handles the
 /// replies no scene handles, and calls the ad service.
 /// </summary>
-public class CrossCtl : MonoBehaviour {
-
-	private static CrossCtl _instance;
-	public static CrossCtl instance
-	{
-		get
-		{
-			if( _instance == null ){
-				GameObject obj = new GameObject("CrossCtl");
-				DontDestroyOnLoad(obj);
-				_instance = obj.AddComponent<CrossCtl>();
-			}
-			return _instance;
-		}
-	}
+public class CrossCtl : Immortal<CrossCtl> {
 
 	private MonoBehaviour receiver;
 	private bool receiverIsInit;

@@ -12,19 +12,7 @@ using System.Threading;
 /// on in the main thread. The server address is the GAME_SERVER setting (host:port), loopback by
 /// default.
 /// </summary>
-public class SockCtl {
-
-	private static SockCtl _instance;
-	public static SockCtl instance
-	{
-		get
-		{
-			if( _instance == null ){
-				_instance = new SockCtl();
-			}
-			return _instance;
-		}
-	}
+public class SockCtl : Singleton<SockCtl> {
 
 	public string nick = "";
 	private string passwd = "";
@@ -38,12 +26,8 @@ public class SockCtl {
 		passwd = _passwd;
 	}
 
-	public bool IsConnected(){
-		return client != null && !closed;
-	}
-
-	public bool Connect(){
-		if( IsConnected() ){
+	bool Connect(){
+		if( client != null && !closed ){
 			return true;
 		}
 		string address = Environment.GetEnvironmentVariable("GAME_SERVER") ?? "127.0.0.1:7100";

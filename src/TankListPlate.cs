@@ -53,8 +53,8 @@ public class TankListPlate : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Rebuilds the list in the garage's orders: 0 level, 1 star (both high first), 2 type
-	/// (commander, hunter, others). The slots are added in that order, so the grid must keep it.
+	/// Rebuilds the list, highest level first (sortType 0, the garage's level order; the lobby asks
+	/// for no other). The slots are added in that order, so the grid must keep it.
 	/// </summary>
 	public void ResetTankListSlot(int sortType)
 	{
@@ -70,7 +70,7 @@ public class TankListPlate : MonoBehaviour
 		List<HasTankList.HasTankInfo> tankList = new List<HasTankList.HasTankInfo>(InstanceDataManager.GetHasTankDict().Values);
 		tankList.Sort(delegate(HasTankList.HasTankInfo a, HasTankList.HasTankInfo b)
 		{
-			int order = GetSortKey(a, sortType) - GetSortKey(b, sortType);
+			int order = b.lv - a.lv;
 			return order != 0 ? order : a.birthID - b.birthID;
 		});
 
@@ -93,20 +93,6 @@ public class TankListPlate : MonoBehaviour
 
 		SetDeployMarks();
 		grid.Reposition();
-	}
-
-	private int GetSortKey(HasTankList.HasTankInfo hasTankInfo, int sortType)
-	{
-		if(sortType == 1)
-		{
-			return -hasTankInfo.star;
-		}
-		if(sortType == 2)
-		{
-			TANK_TYPE type = StaticDataManager.GetTankInfo(hasTankInfo.modelID, true).type;
-			return type == TANK_TYPE.COMMANDER ? 1 : (type == TANK_TYPE._HUNTER ? 2 : 3);
-		}
-		return -hasTankInfo.lv;
 	}
 
 	/// <summary>

@@ -13,7 +13,6 @@ namespace SimpleJSON {
 		public virtual JSONNode this[string aKey] { get { return new JSONNode(); } }
 		public virtual JSONNode this[int aIndex] { get { return new JSONNode(); } }
 		public virtual int Count { get { return 0; } }
-		public virtual void Add(string aKey, JSONNode aItem) { }
 
 		/// <summary>The text of a value; "" for an object or array, null for a missing node.</summary>
 		protected virtual string Value { get { return null; } }
@@ -30,12 +29,6 @@ namespace SimpleJSON {
 			get {
 				float f;
 				return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : 0f;
-			}
-		}
-		public virtual bool AsBool {
-			get {
-				bool b;
-				return bool.TryParse(Value, out b) ? b : !string.IsNullOrEmpty(Value) && Value != "0";
 			}
 		}
 
@@ -176,7 +169,7 @@ namespace SimpleJSON {
 		public override int Count { get { return items.Count; } }
 		protected override string Value { get { return ""; } }
 
-		public override void Add(string aKey, JSONNode aItem) {
+		public void Add(string aKey, JSONNode aItem) {
 			aItem = aItem ?? new JSONNode();
 			int i = items.FindIndex(kv => kv.Key == aKey);
 			if (i >= 0) items[i] = new KeyValuePair<string, JSONNode>(aKey, aItem);
@@ -204,7 +197,7 @@ namespace SimpleJSON {
 		public override int Count { get { return items.Count; } }
 		protected override string Value { get { return ""; } }
 
-		public override void Add(string aKey, JSONNode aItem) { items.Add(aItem ?? new JSONNode()); }
+		public void Add(string aKey, JSONNode aItem) { items.Add(aItem ?? new JSONNode()); }
 
 		public override string ToString() {
 			var sb = new StringBuilder("[");

@@ -38,10 +38,6 @@ namespace UnityEngine {
 			return base.GetHashCode();
 		}
 
-		public override string ToString() {
-			return name;
-		}
-
 		/// <summary>
 		/// Copies a GameObject and its children into the loaded scene, named "name(Clone)"; the
 		/// components are new ones of the same types.
