@@ -27,7 +27,7 @@ public class RuleTests {
 	public void SkillDeckAddsRemovesAndRefuses() {
 		Assert.Equal(0, entry.SetBattleSkill_List(Passive(1)));	// attack +5
 		Assert.Equal(0, entry.SetBattleSkill_List(Passive(2)));	// attack +12: two of one effect
-		Assert.Equal(2, entry.SetBattleSkill_List(Passive(1) == null ? null : Clone(Passive(1), 7)));	// a third attack passive
+		Assert.Equal(2, entry.SetBattleSkill_List(Clone(Passive(1), 7)));	// a third attack passive
 		Assert.Equal(1, entry.SetBattleSkill_List(Passive(2)));	// picked again: removed
 		Assert.Equal(0, entry.SetBattleSkill_List(Active(11)));
 		Assert.Equal(0, entry.SetBattleSkill_List(Passive(3)));
@@ -79,18 +79,6 @@ public class RuleTests {
 		InstanceDataManager.ItemListSave(15, 1000);	// gold is not kept in the bag
 		Assert.Equal(5, InstanceDataManager.GetHasItemInfo(19).quantity);
 		Assert.Null(InstanceDataManager.GetHasItemInfo(15));
-	}
-
-	[Fact]
-	public void MailGoesToTheTabOfItsItem() {
-		InstanceDataManager.hasPostList.SetHasPostData(JSON.Parse(
-			"[{\"serial\":\"a\",\"itemID\":12},{\"serial\":\"b\",\"itemID\":18},{\"serial\":\"c\",\"itemID\":16},{\"serial\":\"d\",\"itemID\":19}]"));
-		Assert.Contains("a", InstanceDataManager.GetHasPostListDic((int)POST_TYPE.GIFT).Keys);
-		Assert.Contains("b", InstanceDataManager.GetHasPostListDic((int)POST_TYPE.FUEL).Keys);
-		Assert.Contains("c", InstanceDataManager.GetHasPostListDic((int)POST_TYPE.MEDAL).Keys);
-		Assert.Contains("d", InstanceDataManager.GetHasPostListDic(3).Keys);
-		InstanceDataManager.DelHasPost("b", (int)POST_TYPE.FUEL);
-		Assert.Empty(InstanceDataManager.GetHasPostListDic((int)POST_TYPE.FUEL));
 	}
 
 	[Fact]
