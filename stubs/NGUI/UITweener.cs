@@ -1,8 +1,6 @@
 // Stand-in for NGUI's tweens (UITweener, TweenPosition, TweenScale, TweenAlpha) and EventDelegate: they run over simulated time and then call their finish delegates.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 /// <summary>
@@ -165,18 +163,7 @@ public class EventDelegate {
 
 	/// <summary>Calls the method unless the target is destroyed or has no such method.</summary>
 	internal void Execute() {
-		if (target == null) return;
-		for (Type t = target.GetType(); t != null; t = t.BaseType) {
-			MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-			if (m == null) continue;
-			try {
-				m.Invoke(target, null);
-			}
-			catch (TargetInvocationException e) {
-				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-			}
-			return;
-		}
+		if (target != null) Engine.Call(target, methodName);
 	}
 
 	public override bool Equals(object obj) {
