@@ -351,9 +351,8 @@ public class UI_Battle : MonoBehaviour
         rewardArry[1] = (int)(Singleton<EntryManager>.instance.GetCurStageReward_medalInfo().reward * rewardRate);
         rewardArry[2] = (int)(Singleton<EntryManager>.instance.GetCurStageReward_coreInfo().reward * rewardRate);
         rewardArry[3] = (int)(Singleton<EntryManager>.instance.GetCurStageReward_fuelInfo().reward * rewardRate);
-        // The item slot multiplies itemID by the rate. Only whether the result is non-zero matters
-        // for counting, but that product is also what the Info label shows.
-        rewardArry[4] = (int)(Singleton<EntryManager>.instance.GetCurStageReward_itemInfo().itemID * rewardRate);
+        // The item slot shows the quantity times the rate, as the server mails it.
+        rewardArry[4] = (int)(Singleton<EntryManager>.instance.GetCurStageReward_itemInfo().quantity * rewardRate);
 
         // Counts the non-zero rewards to choose a layout: 1 is centered, 2 and 3 sit in one row,
         // and 4 form a 2x2 grid. The layout for 5 leaves the positions unchanged.

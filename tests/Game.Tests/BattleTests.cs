@@ -150,9 +150,11 @@ public class BattleTests {
 		using (GameRun run = new GameRun(Player(Strong, ", \"clear\": {\"1\": [\"0/0/" + Stars(47, "3") + "/0\", \"\", \"\"]}"))) {
 			string[] o = Play(run, "click Arras", "wait 1", "click Stage1001", "wait 1", "click Button_Start", "wait 40", "click Btn_Vic_Next",
 				"wait 1", "click Stage1002", "wait 1", "click Skill3", "click Button_Start", "wait 40", "click Btn_Vic_Next",
-				"wait 1", "click Stage1050", "wait 1", "click Button_Start", "wait 200", "click Btn_Vic_Next",
+				"wait 1", "click Stage1050", "wait 1", "click Button_Start", "wait 200", "look", "click Btn_Vic_Next",
 				"wait 1", "click Button_GoWorldMap", "click Rasputitsa", "wait 1", "look");
 			GameServer.Account a = run.Account("cmdr");
+			GameServer.Post box = a.posts.Single(p => p.itemID == 10);	// the secret box of 1050's reward row
+			Assert.Contains("Victory/Reward_Item/Info: " + box.quantity + "\n", o[0].Replace("\r", ""));
 			Assert.Equal("3/2/" + Stars(47, "3") + "/1", a.clear[1][0]);	// 1050 took more than two turns
 			Assert.Equal(2, a.lastOpenCampaignID);
 			Assert.Contains("Grid/Stage2001/NumberLabel: 1", o[0]);
