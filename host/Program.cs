@@ -6,9 +6,12 @@
 //   wait SECONDS      runs frames for that much game time
 //   look              prints the scene, each active label's path and text, and any open popup
 //   quit
-// NAME is an object's name or path. Scene loads, popups, opened URLs and the game's log lines are
-// printed as they happen.
+// NAME is an object's name or path; where several active objects of one name lie side by side, the
+// second and later are NAME#2, NAME#3. While a cover of the scene list is shown (the Login terms, a BlockingPanel),
+// only what lies inside it or in an open popup box takes a tap. Scene loads, popups, opened URLs
+// and the game's log lines are printed as they happen.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -44,9 +47,13 @@ public class Host {
 				Look();
 			}
 			else if (command == "click" || command == "type" || command == "tap") {
-				GameObject go = GameObject.Find(name);
+				GameObject go = Find(name);
 				if (go == null) {
 					Console.WriteLine("error: no active " + name);
+					return;
+				}
+				if (Covered(go)) {
+					Console.WriteLine("covered: " + name);
 					return;
 				}
 				if (command == "type") go.GetComponent<UIInput>().value = words.Length > 2 ? words[2] : "";
@@ -61,6 +68,52 @@ public class Host {
 		catch (Exception e) {
 			Console.WriteLine("exception: " + e);
 		}
+	}
+
+	/// <summary>
+	/// Each active object's name as the commands take it: of several with one name side by side
+	/// (one parent), the second and later get "#2", "#3", in the order look lists them.
+	/// </summary>
+	static Dictionary<GameObject, string> Names() {
+		Dictionary<GameObject, string> names = new Dictionary<GameObject, string>();
+		Dictionary<(Transform, string), int> count = new Dictionary<(Transform, string), int>();
+		foreach (GameObject go in Engine.AllObjects().Where(g => g.activeInHierarchy)) {
+			int n = count.GetValueOrDefault((go.transform.parent, go.name)) + 1;
+			count[(go.transform.parent, go.name)] = n;
+			names[go] = n == 1 ? go.name : go.name + "#" + n;
+		}
+		return names;
+	}
+
+	/// <summary>
+	/// The first active object whose path ends in NAME's parts, each a name or a NAME#N.
+	/// </summary>
+	static GameObject Find(string name) {
+		Dictionary<GameObject, string> names = Names();
+		string[] parts = name.Trim('/').Split('/');
+		return names.Keys.FirstOrDefault(go => {
+			Transform t = go.transform;
+			for (int i = parts.Length - 1; i >= 0; i--, t = t.parent) {
+				if (t == null || (parts[i] != t.name && parts[i] != names[t.gameObject])) return false;
+			}
+			return true;
+		});
+	}
+
+	/// <summary>
+	/// A shown cover catches the tap unless the object lies inside it or in an open popup box.
+	/// </summary>
+	static bool Covered(GameObject go) {
+		PopupBoxCtrl box = (PopupBoxCtrl)UnityEngine.Object.FindObjectOfType(typeof(PopupBoxCtrl));
+		return !(box != null && Inside(go, box.gameObject))
+			&& Engine.AllObjects().Any(cover => cover.cover && cover.activeInHierarchy && !Inside(go, cover));
+	}
+
+	static bool Inside(GameObject go, GameObject outer) {
+		for (Transform t = go.transform; t != null; t = t.parent) {
+			if (t.gameObject == outer) return true;
+		}
+		return false;
 	}
 
 	/// <summary>
@@ -110,16 +163,18 @@ public class Host {
 
 	void Look() {
 		Console.WriteLine("scene: " + Application.loadedLevelName);
-		foreach (GameObject go in Engine.AllObjects().Where(g => g.activeInHierarchy)) {
+		Dictionary<GameObject, string> names = Names();
+		foreach (GameObject go in names.Keys) {
 			UILabel label = (UILabel)go.Existing(typeof(UILabel));
-			if (label != null && !string.IsNullOrEmpty(label.text)) Console.WriteLine("label " + PathOf(go.transform) + ": " + Plain(label.text));
+			if (label != null && !string.IsNullOrEmpty(label.text)) Console.WriteLine("label " + PathOf(go.transform, names) + ": " + Plain(label.text));
 		}
 		string text = OpenPopup();
 		if (text != null) Console.WriteLine("popup: " + text);
 	}
 
-	static string PathOf(Transform t) {
-		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	static string PathOf(Transform t, Dictionary<GameObject, string> names) {
+		string name = names[t.gameObject];
+		return t.parent == null ? name : PathOf(t.parent, names) + "/" + name;
 	}
 
 	/// <summary>

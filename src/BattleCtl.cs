@@ -1247,8 +1247,9 @@ public class BattleCtl : MonoBehaviour
 
 		airSupportPlane.SetActive (true);
 		TweenPosition tweenPos = airSupportPlane.GetComponent<TweenPosition>();
-		if (tweenPos.from.Equals (tweenPos.to)) {	// the plane's tween is blank until its first flight
+		if (tweenPos == null) {
 			Vector3 _startPos = airSupportPlane.transform.position;
+			tweenPos = airSupportPlane.AddComponent<TweenPosition>();
 			tweenPos.from = _startPos;
 			tweenPos.ignoreTimeScale = false;
 			tweenPos.to = new Vector3 (_startPos.x + 37.0f, _startPos.y, _startPos.z);

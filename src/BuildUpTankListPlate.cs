@@ -104,8 +104,6 @@ public class BuildUpTankListPlate : MonoBehaviour
 		// resPlate risrorce init
 		this.resTankIconSlot = Resources.Load(GameDefine.UIPrefabPath + "TankIcon") as GameObject;		
 		this.grid = transform.FindChild("Scroll View/Grid").GetComponent<UIGrid>();
-		// The garage's grid sorts its icons by name (set on the prefab's grid).
-		this.grid.sorting = UIGrid.Sorting.Alphabetic;
 		
 		this.buildUpTankIconSlot = tankInfoPlate.transform.Find("BuildUpInfo/TankIcon").gameObject;
 		this.resourceTankIconSlot = tankInfoPlate.transform.Find("ResourceInfo/TankIcon").gameObject;
@@ -787,7 +785,7 @@ public class BuildUpTankListPlate : MonoBehaviour
 			}
 
 			// The grid orders icons by object name, so each name is a four-digit key: D4 padding
-			// keeps string order equal to number order. The birthID after it tells the tanks apart.
+			// keeps string order equal to number order.
 			if(sortType == 0){
 				resTankIcon.name = string.Empty + GetSortName_lv(kv.Value.lv);
 			}
@@ -797,7 +795,6 @@ public class BuildUpTankListPlate : MonoBehaviour
 			else if(sortType == 2){
 				resTankIcon.name = string.Empty + GetSortName_type(StaticDataManager.GetTankInfo(kv.Value.modelID, true).type); 
 			}
-			resTankIcon.name += "_" + kv.Value.birthID;
 			this.grid.AddChild(resTankIcon.transform);
 			resTankIcon.transform.localScale = new Vector3(1f, 1f, 1f);
 			resTankIcon.GetComponent<TankIcon>().InitTankIcon(kv.Value, tankInfo);
@@ -1228,7 +1225,7 @@ public class BuildUpTankListPlate : MonoBehaviour
 
 	private void LimitBreakTutoEnd()
 	{
-		FadePanelCtrl.instance.FadeInEnd(this, "LimitBreakTutoEnd");
+		FadePanelCtrl.instance.FadeInEnd(this, "BattleStart");
 		CrossCtl.instance.GoOtherScene("Scenario_CutScene_1050_End");
 	}
 	

@@ -6,8 +6,8 @@ using SimpleJSON;
 
 public class CutSceneCtl : MonoBehaviour
 {
-    public bool						our_tank_create = true;
-    public bool enemy_tank_create = true;
+    public bool						our_tank_create;
+    public bool enemy_tank_create;
 
     public GameObject				battleBG;
 	public GameObject				mainCamera;
@@ -81,7 +81,6 @@ public class CutSceneCtl : MonoBehaviour
 	void Awake()
 	{
 		cc = CrossCtl.getInstance(gameObject);
-		mainCamera = Camera.main.gameObject;
 
 
 		// These stages, and scenario step 12, only show the story messages. No tanks, camera
@@ -1716,7 +1715,6 @@ public class CutSceneCtl : MonoBehaviour
 	{
 		curStageInfo = Singleton<EntryManager>.instance.GetCurStageInfo();
 		curBgInfo = StaticDataManager.GetBgInfo(curStageInfo.bgID);
-		battleBG = Instantiate(Resources.Load(GameDefine.BattleBgPrefabPath+curBgInfo.prefabName)) as GameObject;
 		
 		SetBattleFieldDeco();
 	}

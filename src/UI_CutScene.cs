@@ -960,7 +960,7 @@ public class UI_CutScene : MonoBehaviour {
 
 	/// <summary>
 	/// End of the cargo-to-battle fade. Stage 5050 goes to Deploy. Other stages go to Battle, and
-	/// only 5001 switches scenes here. The rest only record the name for a later GoNextScene call.
+	/// only 5001 switches scenes here. BattleFromCargo has already recorded the name for the rest.
 	/// </summary>
 	void SceneFadeInEnd_Cargo(){
 		FadePanelCtrl.instance.FadeInEnd (this, "SceneFadeInEnd_Cargo");
@@ -1215,9 +1215,9 @@ public class UI_CutScene : MonoBehaviour {
 			Invoke ("ExplosionEffPlay", 1f);
 		}
 		SoundManager.instance.PlayEffSound ("eff17");
-		// On 5030, 5045 and 5050 "HomeBack" may still be hidden (name lookups find only active
-		// objects), so the one Awake hid is used.
-		(optObject != null ? optObject : GameObject.Find ("HomeBack")).SetActive(false);
+		// Looks up "HomeBack" by name, which only finds active objects, so it must still be
+		// visible when this runs.
+		GameObject.Find ("HomeBack").SetActive(false);
 		CutSceneCtl.instance.battleBG.SetActive (true);
 		CutSceneCtl.instance.PlayTankMove (tankMoveX, 7.5f);
 		CutSceneCtl.instance.LastCamAniPlay ();

@@ -172,7 +172,6 @@ public class UI_Lobby : MonoBehaviour {
 					// again on every tick.
 					transform.Find("Tutorial2_Step9(Clone)/messageBox/TimeLabelSec").localPosition = new Vector3(100,-118,0);
 				}
-				preAsset.transform.Find("messageBox/TimeLabelSec").GetComponent<UILabel>().text = "5";	// the count the prefab's label starts at
 				// Calls Tutorial_End once a second to run the countdown shown on the step-9 label.
 				InvokeRepeating("Tutorial_End", 1,1);
 			}

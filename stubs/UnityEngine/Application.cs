@@ -1,7 +1,7 @@
 // Stand-in for the engine's statics: Application (scenes, URLs), Time (simulated frames of 1/30 s),
 // Screen, Input, Debug (a printed line), PlayerPrefs (kept in a JSON file: env GAME_PREFS, default
 // PlayerPrefs.json in the working folder) and Resources (texts from Resources/JSON beside the binary,
-// blank placeholder objects for prefabs).
+// prefabs as the scene list describes them, else blank placeholder objects).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -147,7 +147,7 @@ namespace UnityEngine {
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
 			if (File.Exists(file + ".json")) obj = new TextAsset(File.ReadAllText(file + ".json"));
 			else if (File.Exists(file + ".txt")) obj = new TextAsset(File.ReadAllText(file + ".txt"));
-			else obj = new GameObject(Path.GetFileName(path), true);
+			else obj = Engine.Prefab(path) ?? new GameObject(Path.GetFileName(path), true);
 			return loaded[path] = obj;
 		}
 

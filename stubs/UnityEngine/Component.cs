@@ -3,12 +3,14 @@
 // CancelInvoke and StartCoroutine run on the simulated clock. A MonoBehaviour made with `new` is a
 // plain data holder with no object.
 using System.Collections;
+using System.Collections.Generic;
 
 namespace UnityEngine {
 
 	public class Component : Object {
 
 		internal GameObject gameObjectRef;
+		internal List<string[]> values;	// the members the scene list sets, set again on each copy
 
 		public GameObject gameObject { get { return gameObjectRef; } internal set { gameObjectRef = value; } }
 		public Transform transform { get { return gameObjectRef.transform; } }

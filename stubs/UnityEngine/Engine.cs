@@ -1,9 +1,10 @@
 // Stand-in for the engine's player loop: the scene list (Scenes.txt beside the binary) builds each
-// scene's objects, frames of 1/30 s run Start, Update, the invokes and coroutines, and destroyed
-// objects go at the end of the frame. The host drives it; nothing here draws.
+// scene's objects and the prefabs it describes, frames of 1/30 s run Start, Update, the invokes and
+// coroutines, and destroyed objects go at the end of the frame. The host drives it; nothing here draws.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -29,6 +30,7 @@ namespace UnityEngine {
 		internal static string pendingLevel;
 
 		static Dictionary<string, List<string>> scenes;
+		static Dictionary<string, List<string>> prefabs;
 		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 		/// <summary>
@@ -111,6 +113,7 @@ namespace UnityEngine {
 			GameObject copy = new GameObject(original.name);
 			copy.activeSelfFlag = original.activeSelfFlag;
 			copy.tagName = original.tagName;
+			copy.only = original.only;
 			copy.transform.localPosition = original.transform.localPosition;
 			copy.transform.localScale = original.transform.localScale;
 			copy.transform.localEulerAngles = original.transform.localEulerAngles;
@@ -121,6 +124,8 @@ namespace UnityEngine {
 				n.gameObject = copy;
 				ClearSerializedFields(n);
 				copy.components.Add(n);
+				n.values = c.values;
+				foreach (string[] v in c.values ?? new List<string[]>()) Assign(n, v[0], v[1]);
 			}
 			foreach (Transform child in original.transform.children) Clone(child.gameObject, copy.transform);
 			return copy;
@@ -222,28 +227,89 @@ namespace UnityEngine {
 				if (!root.keep) DestroyNow(root);
 			}
 			Application.level = level;
-			List<GameObject> made = new List<GameObject>();
-			foreach (string line in scenes[level]) {
-				string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-				GameObject go = MakePath(words[0]);
-				made.Add(go);
-				foreach (string word in words.Skip(1)) {
-					if (word == "inactive") go.activeSelfFlag = false;
-					else if (word.StartsWith("tag=")) go.tagName = word.Substring(4);
-					else {
-						Type type = typeof(Engine).Assembly.GetType(word);
-						if (type == null) throw new InvalidOperationException("Scenes.txt: no component " + word);
-						Component c = (Component)Activator.CreateInstance(type);
-						c.gameObject = go;
-						ClearSerializedFields(c);
-						go.components.Add(c);
-					}
-				}
-			}
+			List<GameObject> made = Build(scenes[level], MakePath);
 			Console.WriteLine("scene: " + level);
 			foreach (GameObject go in made) {
 				if (go.activeInHierarchy) foreach (Component c in go.components.ToArray()) Awake(c);
 			}
+		}
+
+		/// <summary>
+		/// The prefab that the scene list describes at this Resources path, built anew, or null.
+		/// </summary>
+		internal static GameObject Prefab(string path) {
+			if (scenes == null) ReadScenes();
+			List<string> lines;
+			if (!prefabs.TryGetValue(path, out lines)) return null;
+			GameObject root = new GameObject(Path.GetFileName(path), true);
+			Build(lines, p => p.Contains('/') ? root.transform.Find(p.Substring(p.IndexOf('/') + 1)).gameObject : root);
+			return root;
+		}
+
+		/// <summary>
+		/// Makes the objects of a scene's or prefab's lines, their components, flags and values (set
+		/// once every object is made, so a reference may name one listed later).
+		/// </summary>
+		static List<GameObject> Build(List<string> lines, Func<string, GameObject> makePath) {
+			List<GameObject> made = new List<GameObject>();
+			List<Action> assignments = new List<Action>();
+			foreach (string line in lines) {
+				List<string> words = Words(line);
+				GameObject go = makePath(words[0]);
+				made.Add(go);
+				Component last = null;
+				foreach (string word in words.Skip(1)) {
+					if (word == "inactive") go.activeSelfFlag = false;
+					else if (word == "cover") go.cover = true;
+					else if (word == "only") go.only = true;
+					else if (word.StartsWith("tag=")) go.tagName = word.Substring(4);
+					else if (word.Contains('=')) {
+						Component c = last;
+						string[] v = word.Split('=', 2);
+						c.values = c.values ?? new List<string[]>();
+						c.values.Add(v);
+						assignments.Add(() => Assign(c, v[0], v[1]));
+					}
+					else {
+						Type type = typeof(Engine).Assembly.GetType(word);
+						if (type == null) throw new InvalidOperationException("Scenes.txt: no component " + word);
+						last = (Component)Activator.CreateInstance(type);
+						last.gameObject = go;
+						ClearSerializedFields(last);
+						go.components.Add(last);
+					}
+				}
+			}
+			foreach (Action assign in assignments) assign();
+			return made;
+		}
+
+		/// <summary>
+		/// A line's path (in double quotes where a name holds a space), then its other words.
+		/// </summary>
+		static List<string> Words(string line) {
+			List<string> words = new List<string>();
+			if (line.StartsWith("\"")) {
+				int end = line.IndexOf('"', 1);
+				words.Add(line.Substring(1, end - 1));
+				line = line.Substring(end + 1);
+			}
+			words.AddRange(line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries));
+			return words;
+		}
+
+		/// <summary>
+		/// Sets a field or property as the scene or prefab held it: a GameObject by its path in the
+		/// scene, an enum by name, a number or flag from its text.
+		/// </summary>
+		static void Assign(Component c, string member, string text) {
+			FieldInfo f = c.GetType().GetField(member);
+			PropertyInfo p = c.GetType().GetProperty(member);
+			if (f == null && p == null) throw new InvalidOperationException("Scenes.txt: no member " + member + " on " + c.GetType());
+			Type type = f != null ? f.FieldType : p.PropertyType;
+			object value = type == typeof(GameObject) ? MakePath(text) : type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+			if (f != null) f.SetValue(c, value);
+			else p.SetValue(c, value);
 		}
 
 		static GameObject MakePath(string path) {
@@ -262,16 +328,21 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// Scenes.txt: "scene NAME" starts a scene; each following line is an object path, then its
-		/// components by type name, "inactive" and "tag=T". '#' starts a comment.
+		/// Scenes.txt: "scene NAME" starts a scene, "prefab PATH" what Resources.Load gives for that
+		/// path (its lines' paths start at the prefab's root). Each following line is an object path,
+		/// then its components by type name, each followed by its values as "member=value";
+		/// "inactive", "tag=T", "cover" (in front of the rest: while shown, it catches the taps on
+		/// all that lies outside it) and "only" (holds only the components listed). '#' starts a comment.
 		/// </summary>
 		static void ReadScenes() {
 			scenes = new Dictionary<string, List<string>>();
+			prefabs = new Dictionary<string, List<string>>();
 			List<string> cur = null;
 			foreach (string raw in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Scenes.txt"))) {
 				string line = raw.Split('#')[0].Trim();
 				if (line.Length == 0) continue;
 				if (line.StartsWith("scene ")) scenes[line.Substring(6).Trim()] = cur = new List<string>();
+				else if (line.StartsWith("prefab ")) prefabs[line.Substring(7).Trim()] = cur = new List<string>();
 				else cur.Add(line);
 			}
 		}

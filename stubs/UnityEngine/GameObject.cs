@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.GameObject: active flags, components (GetComponent adds a missing one,
-// as the scene or prefab would have held it), the Unity 4 shortcut properties and Find.
+// as the scene or prefab would have held it, but on an object that the scene list says holds only
+// the components it lists), the Unity 4 shortcut properties and Find.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +14,8 @@ namespace UnityEngine {
 		internal bool keep;		// DontDestroyOnLoad, on root objects
 		internal bool asset;	// a prefab from Resources: in no scene
 		internal string tagName = "Untagged";
+		internal bool cover;	// the scene list's cover: catches the taps on what lies outside it
+		internal bool only;		// holds only the components the scene list gives it
 		Transform trans;
 
 		public GameObject(string name) : this(name, false) {
@@ -66,7 +69,7 @@ namespace UnityEngine {
 		}
 
 		internal Component GetComponent(Type type) {
-			return Existing(type) ?? AddComponent(type);
+			return Existing(type) ?? (only ? null : AddComponent(type));
 		}
 
 		public T[] GetComponents<T>() where T : Component {

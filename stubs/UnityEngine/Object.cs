@@ -40,7 +40,7 @@ namespace UnityEngine {
 
 		/// <summary>
 		/// Copies a GameObject and its children into the loaded scene, named "name(Clone)"; the
-		/// components are new ones of the same types.
+		/// components are new ones of the same types, with the values the scene list gives them.
 		/// </summary>
 		public static Object Instantiate(Object original) {
 			GameObject go = original as GameObject ?? ((Component)original).gameObject;

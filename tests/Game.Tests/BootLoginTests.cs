@@ -25,12 +25,15 @@ public class BootLoginTests {
 	[Fact]
 	public void J2_TermsThenANewNickLogsIn() {
 		using (GameRun run = new GameRun()) {
-			string output = run.Play("wait 0.5", "type Input_nick Tiger", "click Button_OK",
-				"click Button_Text1", "click Button_Text2", "look", "click Button_Text3", "look",
-				"type Input_pass pw", "type Input_nick Ti ger", "click Button_OK", "wait 0.5",
+			// The terms cover lies in front of the form until all three are accepted.
+			string output = run.Play("wait 0.5", "type Input_nick Tiger", "type Input_pass pw", "click Button_OK", "wait 1");
+			Assert.Contains("covered: Input_nick\ncovered: Input_pass\ncovered: Button_OK\n", output.Replace("\r", ""));
+			Assert.Null(run.Account("Tiger"));
+			output = run.Play("wait 0.5", "click Button_Text1", "click Button_Text2", "look", "click Button_Text3", "look",
+				"click Button_OK", "type Input_pass pw", "type Input_nick Ti ger", "click Button_OK", "wait 0.5",
 				"click PopupBoxCtrl/Button_OK", "type Input_nick Tiger", "click UI_Login/Button_OK", "wait 1");
 			string[] looks = output.Split("scene: Login");
-			Assert.Contains("disabled: Button_OK", looks[1]);
+			Assert.Contains("disabled: Button_OK", looks[3]);
 			Assert.Contains("label UI_Login/text_bg/", looks[2]);
 			Assert.DoesNotContain("label UI_Login/text_bg/", looks[3]);
 			Assert.Contains("popup: A nickname cannot contain spaces.", output);

@@ -58,9 +58,10 @@ public class CutSceneTests {
 	[Fact]
 	public void TheCargoSceneLeadsToTheBattleAndTheLastStageToTheEndingAndTheLobby() {
 		using (GameRun run = new GameRun(Player(33, 5, 50))) {
+			// Both cargo scenes hold their dialogue back until the cargo is shown (8 s, 7 s).
 			string output = run.NewPlayer("cmdr", ToMap.Concat(Start("ElAgheila", 5040)).Concat(GiveUp).Concat(Start("ElAgheila", 5045))
-				.Concat(Lines(8)).Concat(new[] { "wait 3" }).Concat(GiveUp).Concat(Start("ElAgheila", 5050))
-				.Concat(new[] { "wait 120", "click Btn_Vic_Loby", "wait 2" }).Concat(Lines(11)).Concat(new[] { "wait 3", "click Button_OK", "wait 1" }).ToArray());
+				.Concat(new[] { "wait 9" }).Concat(Lines(8)).Concat(new[] { "wait 3" }).Concat(GiveUp).Concat(Start("ElAgheila", 5050))
+				.Concat(new[] { "wait 120", "click Btn_Vic_Loby", "wait 9" }).Concat(Lines(11)).Concat(new[] { "wait 3", "click Button_OK", "wait 1" }).ToArray());
 			string[] scenes = output.Split('\n').Where(l => l.StartsWith("scene: ")).Select(l => l.Substring(7).Trim()).ToArray();
 			Assert.Equal("Deploy SelectMap Battle Deploy SelectMap Scenario_CutScene_5045 Battle Deploy SelectMap Battle Scenario_CutScene_5050_End Deploy",
 				string.Join(" ", scenes.Where((s, i) => i == 0 || s != scenes[i - 1]).SkipWhile(s => s != "Deploy")));

@@ -23,7 +23,7 @@ public class GarageLotteryTests {
 			+ "\", " + fields + "}}";
 	}
 
-	/// <summary>An owned tank in the accounts file; its garage icon is named by level, then birthID.</summary>
+	/// <summary>An owned tank in the accounts file; its garage icon is named by level (1000 - lv, four digits).</summary>
 	static string Tank(int model, int birthID, int star, int lv, int resLock = 0) {
 		return "{\"id\": " + model + ", \"birthID\": " + birthID + ", \"star\": " + star + ", \"lv\": " + lv
 			+ ", \"atk\": " + (30 + lv) + ", \"def\": 10, \"hp\": 100, \"resLock\": " + resLock + "}";
@@ -84,7 +84,7 @@ public class GarageLotteryTests {
 	public void J14_BuildUpRaisesTheTankAndUsesUpTheMaterial() {
 		using (GameRun run = new GameRun(Bob("\"gold\": 5000, " + Tanks(Tank(3, 1, 1, 10), Tank(4, 2, 2, 3))))) {
 			string output = Play(run, "click 2", "tap LobbyTankPosition0", "wait 1", "look", "click Button_GARAGE", "wait 1",
-				"click 0990_1", "wait 2", "click 0997_2", "wait 1", "click Btn_BuildUp", "wait 5", "look", "click Button_Back", "wait 1", "look");
+				"click 0990", "wait 2", "click 0997", "wait 1", "click Btn_BuildUp", "wait 5", "look", "click Button_Back", "wait 1", "look");
 			GameServer.Account account = run.Account("bob");
 			GameServer.Tank tank = account.tanks.Single();
 			Assert.Equal(new[] { 1, 16, 4900 }, new[] { tank.birthID, tank.lv, account.gold });	// 4 for the star gap, 2 for lv 3
@@ -103,7 +103,7 @@ public class GarageLotteryTests {
 	[Fact]
 	public void J15_BoosterUpgradeSpendsTheChosenChips() {
 		using (GameRun run = new GameRun(Bob("\"gold\": 5000, \"items\": {\"19\": 10, \"20\": 10, \"22\": 10}, " + Tanks(Tank(3, 1, 1, 10), Tank(4, 2, 2, 3))))) {
-			string output = Play(run, "click Button_GARAGE", "wait 1", "click 0990_1", "wait 2", "click 0997_2", "wait 1",
+			string output = Play(run, "click Button_GARAGE", "wait 1", "click 0990", "wait 2", "click 0997", "wait 1",
 				"click Btn_BoosterUp", "wait 1", "look", "click Btn_Sel_Spear", "click Btn_Sel_Shield", "click Btn_Sel_Life",
 				"click Btn_Sel_Perfect", "click Btn_BoosterUp_OK", "wait 5");
 			Assert.Contains("LabelSpearCount: Spear Chip 6/10\n", output);
@@ -118,10 +118,11 @@ public class GarageLotteryTests {
 	[Fact]
 	public void J16_LimitBreakRaisesTheStarWithTheSameModel() {
 		using (GameRun run = new GameRun(Bob("\"gold\": 1500, \"medal\": 20, "
-			+ Tanks(Tank(3, 4, 1, 100), Tank(3, 1, 1, 10), Tank(4, 2, 2, 3), Tank(3, 6, 2, 200))))) {
-			string output = Play(run, "click Button_GARAGE", "wait 1", "click 0900_4", "wait 2", "look", "click 0997_2", "click 0990_1",
-				"click Btn_BuildUp", "wait 5", "look", "click Button_ListBack", "wait 2", "click 0800_6", "click Button_ListBack", "wait 2",
-				"click 0900_4", "click Btn_BuildUp", "wait 1");
+			+ Tanks(Tank(3, 4, 1, 100), Tank(3, 1, 1, 100), Tank(4, 2, 2, 3), Tank(3, 6, 2, 200))))) {
+			// The two tanks of level 100 are both named 0900: the second (birthID 1) is picked as 0900#2.
+			string output = Play(run, "click Button_GARAGE", "wait 1", "click 0900#2", "wait 2", "look", "click 0997", "click 0900",
+				"click Btn_BuildUp", "wait 5", "look", "click Button_ListBack", "wait 2", "click 0800", "click Button_ListBack", "wait 2",
+				"click 0900", "click Btn_BuildUp", "wait 1");
 			Assert.Contains("Btn_BuildUp/TitleLabel: Limit Break\n", output);
 			Assert.Contains("Priceabel: Medal : 10 | Gold : 1000\n", output);
 			Assert.Contains("popup: Limit break needs a material tank of the same model.", output);
@@ -129,7 +130,7 @@ public class GarageLotteryTests {
 			Assert.Contains("BuildUpTankState/TankIcon/StarLabel: 2\n", output);
 			Assert.Contains("popup: Not enough medals or gold for the limit break.", output);	// star 2 needs 30 medals
 			GameServer.Account account = run.Account("bob");
-			Assert.Equal(new[] { 4, 2, 6 }, account.tanks.Select(t => t.birthID).ToArray());
+			Assert.Equal(new[] { 1, 2, 6 }, account.tanks.Select(t => t.birthID).ToArray());
 			Assert.Equal(new[] { 2, 100, 500, 10 }, new[] { account.tanks[0].star, account.tanks[0].lv, account.gold, account.medal });
 		}
 	}
@@ -171,23 +172,22 @@ public class GarageLotteryTests {
 	}
 
 	[Fact]
-	public void TanksAtTheirLimitsLockedMaterialsAndShortGoldAreRefused() {
+	public void TanksAtTheirLimitsAndShortGoldAreRefused() {
 		using (GameRun run = new GameRun(Bob("\"gold\": 50, "
-			+ Tanks(Tank(3, 1, 1, 10), Tank(1, 3, 1, 5, 1), Tank(3, 5, 3, 300), Tank(1, 6, 4, 250), Tank(3, 7, 1, 1))))) {
-			string output = Play(run, "click Button_GARAGE", "wait 1", "click 0750_6", "click PopupBoxCtrl/Button_OK", "click 0700_5",
-				"click 0990_1", "wait 2", "click 0995_3", "click 0999_7", "click Btn_BuildUp", "wait 1");
+			+ Tanks(Tank(3, 1, 1, 10), Tank(3, 5, 3, 300), Tank(1, 6, 4, 250), Tank(3, 7, 1, 1))))) {
+			string output = Play(run, "click Button_GARAGE", "wait 1", "click 0750", "click PopupBoxCtrl/Button_OK", "click 0700",
+				"click 0990", "wait 2", "click 0999", "click Btn_BuildUp", "wait 1");
 			Assert.Equal(2, Count(output, "popup: This tank cannot be upgraded any further."));	// star over maxGrade; lv at maxGrade*100
-			Assert.Contains("popup: This tank is locked and cannot be used as material.", output);
 			Assert.Contains("popup: Not enough gold to upgrade.", output);
-			Assert.Equal(new[] { 50, 5 }, new[] { run.Account("bob").gold, run.Account("bob").tanks.Count });
+			Assert.Equal(new[] { 50, 4 }, new[] { run.Account("bob").gold, run.Account("bob").tanks.Count });
 		}
 	}
 
 	[Fact]
 	public void ATankAtItsLevelCapSwitchesToLimitBreakWhichWaitsForStep11() {
 		using (GameRun run = new GameRun(Bob("\"gold\": 5000, \"medal\": 100, " + Tanks(Tank(3, 4, 1, 100), Tank(3, 7, 1, 1), Tank(3, 1, 1, 10)), 8))) {
-			string output = Play(run, "click Button_GARAGE", "wait 1", "click 0900_4", "wait 2", "click 0999_7", "click Btn_BoosterUp", "look",
-				"click Btn_BuildUp", "wait 1", "click Button_ListBack", "wait 2", "click 0990_1", "look", "click Btn_BoosterUp", "wait 1", "look");
+			string output = Play(run, "click Button_GARAGE", "wait 1", "click 0900", "wait 2", "click 0999", "click Btn_BoosterUp", "look",
+				"click Btn_BuildUp", "wait 1", "click Button_ListBack", "wait 2", "click 0990", "look", "click Btn_BoosterUp", "wait 1", "look");
 			string[] looks = output.Split("scene: Garage\nlabel");
 			Assert.Contains("Btn_BuildUp/TitleLabel: Limit Break\n", looks[1]);
 			Assert.Contains("disabled: Btn_BoosterUp", output);

@@ -236,7 +236,7 @@ public class LobbyTests {
 	[Fact]
 	public void J19_TheLockGoesThroughTheServerAndKeepsTheTankFromTheGarage() {
 		using (GameRun run = Lobby(Accounts(Bob), out string output, "click 2/LockBtn", "wait 0.5", "click Button_GARAGE",
-			"wait 1", "click Grid/0990_1", "wait 1", "click Grid/0991_2", "wait 0.5")) {
+			"wait 1", "click Grid/0990", "wait 1", "click Grid/0991", "wait 0.5")) {
 			Assert.Equal(1, run.Account("Bob").tanks.Find(t => t.birthID == 2).resLock);
 			Assert.Contains("popup: This tank is locked and cannot be used as material.", output);
 			run.Play("wait 1", "click 2/LockBtn", "wait 0.5");

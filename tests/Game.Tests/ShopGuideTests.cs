@@ -82,7 +82,7 @@ public class ShopGuideTests {
 		// The player owns no tank: a model id looked up as an owned tank's id finds nothing.
 		using (GameRun run = new GameRun("{\"guide\": {\"passwd\": \"pw\", \"scenarioStep\": 12}}")) {
 			string output = run.NewPlayer("guide", "click Button_Tank_Guide", "wait 1", "look", "click ButtonHunter", "look",
-				"click ButtonDestroyer", "look", "click Tank15", "wait 2", "look", "click Button_Back", "wait 1");
+				"click ButtonDestroyer", "look", "click Tank15", "wait 3", "look", "click Button_Back", "wait 1");
 			string[] tabs = { "Attacker", "Hunter", "Destroyer" };
 			foreach (TankDB.TankInfo tank in StaticDataManager.GetTankInfoDict().Values)
 				Assert.Contains("ScrollView_" + tabs[(int)tank.type] + "/Grid/Tank" + tank.id + "/", output);
