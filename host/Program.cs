@@ -7,9 +7,9 @@
 //   look              prints the scene, each active label's path and text, and any open popup
 //   quit
 // NAME is an object's name or path; where several active objects of one name lie side by side, the
-// second and later are NAME#2, NAME#3. While a cover of the scene list is shown (the Login terms, a BlockingPanel),
-// only what lies inside it or in an open popup box takes a tap. Scene loads, popups, opened URLs
-// and the game's log lines are printed as they happen.
+// second and later are NAME#2, NAME#3. While a cover of the scene list is shown (the Login terms, a
+// BlockingPanel), only what lies inside it or in an open popup box takes a tap. Scene loads, popups,
+// opened URLs and the game's log lines are printed as they happen.
 using System;
 using System.Collections.Generic;
 using System.Linq;

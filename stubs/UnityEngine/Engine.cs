@@ -125,7 +125,7 @@ namespace UnityEngine {
 				ClearSerializedFields(n);
 				copy.components.Add(n);
 				n.values = c.values;
-				foreach (string[] v in c.values ?? new List<string[]>()) Assign(n, v[0], v[1]);
+				if (c.values != null) foreach (string[] v in c.values) Assign(n, v[0], v[1]);
 			}
 			foreach (Transform child in original.transform.children) Clone(child.gameObject, copy.transform);
 			return copy;
