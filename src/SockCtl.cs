@@ -60,6 +60,10 @@ public class SockCtl : Singleton<SockCtl> {
 				string[] lines = (rest + new string(chars, 0, decoder.GetChars(bytes, 0, count, chars, 0))).Split('\n');
 				rest = lines[lines.Length - 1];
 				lock( received ){
+					// A socket closed by Disconnect hands nothing on: a Send on the next one waits for its own reply.
+					if( socket != client ){
+						return;
+					}
 					for( int i = 0; i < lines.Length - 1; i++ ){
 						received.Enqueue(lines[i]);
 					}
@@ -73,8 +77,8 @@ public class SockCtl : Singleton<SockCtl> {
 		lock( received ){
 			if( socket == client ){
 				closed = true;
+				Monitor.PulseAll(received);
 			}
-			Monitor.PulseAll(received);
 		}
 	}
 
