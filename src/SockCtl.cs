@@ -60,7 +60,8 @@ public class SockCtl : Singleton<SockCtl> {
 				string[] lines = (rest + new string(chars, 0, decoder.GetChars(bytes, 0, count, chars, 0))).Split('\n');
 				rest = lines[lines.Length - 1];
 				lock( received ){
-					// A socket closed by Disconnect hands nothing on: a Send on the next one waits for its own reply.
+					// A socket closed by Disconnect hands nothing on: a Send on the next one
+					// waits for its own reply.
 					if( socket != client ){
 						return;
 					}

@@ -307,7 +307,9 @@ namespace UnityEngine {
 			PropertyInfo p = c.GetType().GetProperty(member);
 			if (f == null && p == null) throw new InvalidOperationException("Scenes.txt: no member " + member + " on " + c.GetType());
 			Type type = f != null ? f.FieldType : p.PropertyType;
-			object value = type == typeof(GameObject) ? MakePath(text) : type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+			object value = type == typeof(GameObject) ? MakePath(text)
+				: type.IsEnum ? Enum.Parse(type, text)
+				: Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 			if (f != null) f.SetValue(c, value);
 			else p.SetValue(c, value);
 		}
