@@ -541,7 +541,7 @@ public class BattleCtl : MonoBehaviour
 	int GetTargetPos(TankDB.TankInfo[] tanklist, int[] entryTankList, int _randMin, int _ranMax)
 	{
 		//1. default
-		int _targetPos = Random.Range (_randMin, _ranMax);
+		int _targetPos = Random.Range (_randMin, _ranMax + 1);
 		bool isFirstTargetOk = true;
 		if (IsTargetOK (tanklist, entryTankList, _targetPos)) {
 			isFirstTargetOk = false;
@@ -752,7 +752,7 @@ public class BattleCtl : MonoBehaviour
 		}
 	}
 
-	void SetLineAlive()
+	void SetLineAlive(int defenderPos)
 	{
 		int _lineNum = defenderPos / 3;
 		int _breakPos = _lineNum * 3;
@@ -832,7 +832,7 @@ public class BattleCtl : MonoBehaviour
 		
 		if(HitAndDead (ref _attackerInfo, ref _defenderInfo, damageRate, defenderPos, false))
 		{
-			SetLineAlive ();
+			SetLineAlive (defenderPos);
 			DestroyEff (defenderObj);
 			Camera.main.GetComponent<CameraController> ().Shake_Dead ();
 			SoundManager.instance.PlayEffSound ("eff10");
@@ -1166,7 +1166,7 @@ public class BattleCtl : MonoBehaviour
 		SoundManager.instance.PlayEffSound ("eff15");
 
 		cannonSupportTank.SetActive (true);
-		int _targetPos = Random.Range (0, 8);
+		int _targetPos = Random.Range (0, 9);
 
 		if (Singleton<EntryManager>.instance.GetBattleMember_EnemyID()[_targetPos] == -1 || tankInfoArray_enemy [_targetPos].hp <= 0) 
 		{

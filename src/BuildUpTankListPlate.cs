@@ -482,6 +482,8 @@ public class BuildUpTankListPlate : MonoBehaviour
 		}
 
 		// <--- boosterUp_perfect
+		// This button uses no boosters: a booster choice left by a refused booster build-up is dropped.
+		ResetUseChip();
 		if(this.curBuildUpType == BUILD_UP_TYPE.BUILD_UP)
 		{
 			DoBuildUp();
@@ -1059,7 +1061,13 @@ public class BuildUpTankListPlate : MonoBehaviour
 				+ StaticDataManager.GetTxtLocalizeInfo("GOLD").txt + " : " + tankGold;
 
 			// Limit break needs a tank of the same model, so any resource chosen under the old
-			// rule is dropped.
+			// rule is dropped, and its icon goes back to the list.
+			if(prevSelectedResourceIcon != null)
+			{
+				prevSelectedResourceIcon.SetActive(true);
+				this.grid.AddChild(prevSelectedResourceIcon.transform);
+				prevSelectedResourceIcon = null;
+			}
 			ReleaseResourceTankInfo();
 		}
 		else

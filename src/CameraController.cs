@@ -34,6 +34,7 @@ public class CameraController : MonoBehaviour
 
 		gameObject.animation.Stop ();
 		gameObject.animation.Play ("turnRight");
+		cameraState = CAMERA_STATE._LEFT_VIEW;
 	}
 
 	public void Turn_Right()
@@ -43,6 +44,7 @@ public class CameraController : MonoBehaviour
 
 				gameObject.animation.Stop ();
 				gameObject.animation.Play ("turnLeft");
+				cameraState = CAMERA_STATE._RIGHT_VIEW;
 	}
 
 	public void Skill_Air()

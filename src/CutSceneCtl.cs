@@ -517,16 +517,16 @@ public class CutSceneCtl : MonoBehaviour
 			tankArray[tankFireIndex].transform.Find("Cannon").localEulerAngles = new Vector3(_angle, rand, 0);
 		}
 		
-		// The target starts at a random enemy slot. If that slot is empty, the search steps
-		// forward and wraps at enemyPosList.Count.
-		int _rand = UnityEngine.Random.Range(0, enemyPosList.Count-1);
+		// The target starts at a random filled enemy slot. If that tank is gone, the search steps
+		// forward through the slots and wraps at the end.
+		int _rand = enemyPosList[UnityEngine.Random.Range(0, enemyPosList.Count)];
 
 		if(tankArray_enemy[_rand] == null)
 		{
 			while(true)
 			{
 				_rand++;
-				if(_rand >= enemyPosList.Count)
+				if(_rand >= tankArray_enemy.Length)
 				{
 					_rand = 0;
 				}
@@ -700,7 +700,7 @@ public class CutSceneCtl : MonoBehaviour
 			tankArray[tankFireIndex].transform.Find("Cannon").localEulerAngles = new Vector3(-25 + _add, 0, 0);
 		}
 		
-		int _rand = UnityEngine.Random.Range(0, 3);
+		int _rand = UnityEngine.Random.Range(1, 4);
 		SoundManager.instance.PlayEffSound("eff8");
 		if(_rand == 1)
 		{

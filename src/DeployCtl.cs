@@ -152,6 +152,10 @@ public class DeployCtl : MonoBehaviour
 		TankListPlate.instance.ReleaseBtnSetActive(taggingInt, false);
 
 		currentStation.transform.position = new Vector3(currentStation.transform.position.x, 0f, currentStation.transform.position.z);
+		// A tank raised on the tile comes down with it, to the 0.4 above the tile it was placed at.
+		if(stageArray[taggingInt] != null){
+			stageArray[taggingInt].transform.position = new Vector3(stageArray[taggingInt].transform.position.x, currentStation.transform.position.y + 0.4f, stageArray[taggingInt].transform.position.z);
+		}
 		currentStation = null;
 	}
 	

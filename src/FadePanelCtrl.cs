@@ -47,6 +47,7 @@ public class FadePanelCtrl : MonoBehaviour {
 		
 		transform.parent = target.transform;
 		transform.localScale = new Vector3(1,1,1);
+		transform.localPosition = new Vector3(0,0,0);
 		transform.gameObject.SetActive(true);
 		
 		

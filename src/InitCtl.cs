@@ -90,7 +90,8 @@ public class InitCtl : MonoBehaviour {
       www = new WWW(bundlePath);
       yield return www;
 
-      if(www.isDone) {
+      // A failed download saves nothing, so the next start downloads again.
+      if(www.isDone && string.IsNullOrEmpty(www.error)) {
         FileStream fs = new FileStream(docPath, FileMode.Create);
         BinaryWriter w = new BinaryWriter(fs);
 
@@ -111,6 +112,8 @@ public class InitCtl : MonoBehaviour {
       obj.transform.parent = GameObject.Find("Anchor").transform; 
       obj.transform.localPosition = localPos;
       obj.transform.localScale = localScale;
+      // The model is out: the bundle is let go, so a later load of the same file works.
+      www.assetBundle.Unload(false);
     }
   }
 }

@@ -28,6 +28,7 @@ public class PopupBoxCtrl : MonoBehaviour {
   private UILabel msgInfoLabel;
 
   private TweenScale backBoardAni;
+  private float backBoardAniDuration;
 
   private SHOP_PRICE_TYPE needMoneyType;
   private int needMoney;
@@ -46,6 +47,8 @@ public class PopupBoxCtrl : MonoBehaviour {
     this.msgInfoLabel = this.transform.Find("PopupBox/MsgLabel").GetComponent<UILabel>();
 
     this.backBoardAni = this.transform.Find("PopupBox").GetComponent<TweenScale>();
+    // Each popup opens with the prefab's duration; noAni sets 0 for that popup only.
+    this.backBoardAniDuration = this.backBoardAni.duration;
   }
 
   void OnButton_OK(GameObject btnObj) {
@@ -69,6 +72,7 @@ public class PopupBoxCtrl : MonoBehaviour {
 
     this.msgInfoLabel.text = msgInfo;
 
+    this.backBoardAni.duration = this.backBoardAniDuration;
     this.backBoardAni.ResetToBeginning();
     this.backBoardAni.PlayForward();
 
@@ -92,6 +96,7 @@ public class PopupBoxCtrl : MonoBehaviour {
 
     this.msgInfoLabel.text = msgInfo;
 
+    this.backBoardAni.duration = this.backBoardAniDuration;
     this.backBoardAni.ResetToBeginning();
     this.backBoardAni.PlayForward();
 

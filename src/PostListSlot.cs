@@ -62,10 +62,11 @@ public class PostListSlot : MonoBehaviour
 	
 	/// <summary>
 	/// The slot is hidden and the local post entry is removed right after sending the request,
-	/// without waiting for the server reply.
+	/// without waiting for the server reply. A confirm popup closes first, so it sends only once.
 	/// </summary>
 	void GetPost_OK(GameObject btnObj)
 	{
+		PopupBoxCtrl.instance.ClosePopup();
 		JSONClass json = new JSONClass();
         json.Add("cmd", "POST_ITEM_GET_REQ");
         json.Add("serial", string.Empty + postData.serial);

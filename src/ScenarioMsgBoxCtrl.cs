@@ -139,6 +139,8 @@ public class ScenarioMsgBoxCtrl : MonoBehaviour {
 	{
 		gameObject.SetActive (true);
 
+		// The slide-in must not run the hide that a last slide-out left on the tween.
+		tweenMove.RemoveOnFinished (new EventDelegate (this, "MsgBoxEndAniEnd"));
 		tweenMove.delay = _delay;
 		tweenMove.PlayForward ();
 	}

@@ -333,7 +333,8 @@ public class UI_BattleReady : MonoBehaviour
 		case 5040 :
 		case 5045 :
 		case 5050 :
-			FadePanelCtrl.instance.InitFadeIn(this,"CutscenePlay",1.0f);
+			// Each stage loads its own cut scene; a campaign's last stage (x050) has its ending scene.
+			CrossCtl.instance.GoOtherScene("Scenario_CutScene_" + Singleton<EntryManager>.instance.GetStageID() + (Singleton<EntryManager>.instance.GetStageID() % 1000 == 50 ? "_End" : ""));
 			break;
 		
 		}
@@ -423,6 +424,8 @@ public class UI_BattleReady : MonoBehaviour
 		foreach (Transform skillSlot in _skillGrid.transform)
 		{
 			SkillDB.SkillInfo aSkillInfo = skillSlot.GetComponent<SkillListSlot>().GetSkillData();
+			// Each slot starts off, so with an empty list none stays marked.
+			skillSlot.GetComponent<SkillListSlot>().SleectedImgOnOff(false);
 
 			// 전투 리스트에 있는지 체크
 			for (int bList = 0; bList < battleSkillInfo.Count; bList++)

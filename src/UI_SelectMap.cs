@@ -428,9 +428,11 @@ public class UI_SelectMap : MonoBehaviour
             }
             else
             {
-                // Reads curStageClearList[i] for an open stage. This assumes the gating list is no
-                // longer than the current level's list, which holds for Normal but is not checked
-                // here for Hard or Hell.
+                // Reads curStageClearList[i] for an open stage. On Hard or Hell the gating list can
+                // open stages past the end of this level's list: they get an entry of 0, not
+                // cleared, which the battle reads and saves as well.
+                while(InstanceDataManager.curStageClearList.Count <= i)
+                    InstanceDataManager.curStageClearList.Add(0);
                 spawnGo.GetComponent<StageListBtn>().InitStageListBtn(true, InstanceDataManager.curStageClearList[i], i+1, Singleton<EntryManager>.instance.GetStageLevelID());
 
                 UIEventListener.Get(spawnGo).onClick = OnBtnStageListSlot;

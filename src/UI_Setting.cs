@@ -76,8 +76,9 @@ public class UI_Setting : MonoBehaviour
 		backBoardAni = transform.Find("PopupBox").GetComponent<TweenScale>();
 
 		label_volume = transform.Find("PopupBox/VolumeLabel/Label").GetComponent<UILabel>();
-		// The label shows volume on a 0 to 10 scale; a volume of 0.7 reads as 7.
-		label_volume.text = string.Empty + (int)(SoundManager.instance.GetVolume() * 10);
+		// The label shows volume on a 0 to 10 scale, rounded as the step buttons do; a volume of
+		// 0.7 reads as 7.
+		label_volume.text = string.Empty + (int)Mathf.Round(SoundManager.instance.GetVolume() * 10);
 
 		// mute button gray
 		if(InstanceDataManager.soundOn == 0)

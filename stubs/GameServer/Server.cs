@@ -562,15 +562,9 @@ public class Server {
 			return;
 		}
 		var l = ClearLists(a, c);
-		// Hard and hell get an entry for every stage the level below lists, as UI_SelectMap reads them.
-		var normal = ParseList(l[0]).ToList();
-		var hard = ParseList(l[1]).ToList();
-		while (hard.Count < normal.Count) hard.Add(0);
-		var hell = ParseList(l[2]).ToList();
-		while (hell.Count < hard.Count) hell.Add(0);
-		r["info"] = string.Join("/", normal);
-		r["info_hard"] = string.Join("/", hard);
-		r["info_hell"] = string.Join("/", hell);
+		r["info"] = string.Join("/", ParseList(l[0]));
+		r["info_hard"] = string.Join("/", ParseList(l[1]));
+		r["info_hell"] = string.Join("/", ParseList(l[2]));
 	}
 
 	void BattleStart(Session s, JsonObject q, JsonObject r) {

@@ -143,6 +143,9 @@ namespace UnityEngine {
 		public Object Load(string name, System.Type type) {
 			return Resources.Load(name);
 		}
+
+		public void Unload(bool unloadAllLoadedObjects) {
+		}
 	}
 
 	/// <summary>
@@ -153,6 +156,7 @@ namespace UnityEngine {
 		}
 
 		public bool isDone { get { return true; } }
+		public string error { get { return null; } }
 		public byte[] bytes { get { return new byte[0]; } }
 		public AssetBundle assetBundle { get { return new AssetBundle(); } }
 	}

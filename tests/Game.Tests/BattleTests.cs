@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -159,6 +161,17 @@ public class BattleTests {
 			Assert.Equal(2, a.lastOpenCampaignID);
 			Assert.Contains("Grid/Stage2001/NumberLabel: 1", o[0]);
 		}
+	}
+
+	[Fact]
+	public void TheTargetSearchPicksFirstFromTheWholeRangeOfALine() {
+		// The front line holds live tanks in slots 0 and 2; slot 1 is empty.
+		TankDB.TankInfo[] tanks = Enumerable.Range(0, 9).Select(i => new TankDB.TankInfo { hp = 100 }).ToArray();
+		int[] entry = { 3, -1, 3, -1, -1, -1, -1, -1, -1 };
+		object battle = RuntimeHelpers.GetUninitializedObject(typeof(BattleCtl));
+		MethodInfo search = typeof(BattleCtl).GetMethod("GetTargetPos", BindingFlags.NonPublic | BindingFlags.Instance);
+		int[] picks = Enumerable.Range(0, 200).Select(_ => (int)search.Invoke(battle, new object[] { tanks, entry, 0, 2 })).Distinct().OrderBy(p => p).ToArray();
+		Assert.Equal(new[] { 0, 2 }, picks);
 	}
 
 	[Fact]

@@ -87,6 +87,28 @@ sealed class GameRun : IDisposable {
 			"type Input_nick " + nick, "type Input_pass pw", "click Button_OK", "wait 1" }.Concat(then).ToArray());
 	}
 
+	/// <summary>
+	/// Plays in the test process instead, as nick (password pw) saved on this device, so the test
+	/// can read the game's objects or report what a stand-in never does; returns what it printed.
+	/// </summary>
+	public string InProcess(string nick, Action<Host> play) {
+		Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + Server.Port);
+		UnityEngine.PlayerPrefs.SetString("nick", nick);
+		UnityEngine.PlayerPrefs.SetString("passwd", "pw");
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try {
+			Host host = new Host();
+			host.Start();
+			play(host);
+		}
+		finally {
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
+
 	public void Dispose() {
 		Server.Stop();
 		Directory.Delete(dir, true);

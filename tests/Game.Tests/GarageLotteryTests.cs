@@ -116,6 +116,18 @@ public class GarageLotteryTests {
 	}
 
 	[Fact]
+	public void ABoosterUpgradeRefusedForGoldLeavesNoChipsToThePlainOne() {
+		using (GameRun run = new GameRun(Bob("\"gold\": 200, \"items\": {\"19\": 10}, " + Tanks(Tank(4, 1, 2, 20), Tank(3, 2, 1, 10), Tank(3, 3, 1, 3))))) {
+			string output = Play(run, "click Button_GARAGE", "wait 1", "click 0980", "wait 2", "click 0997", "wait 1", "click Btn_BoosterUp",
+				"wait 1", "click Btn_Sel_Spear", "click Btn_BoosterUp_OK", "wait 1", "click PopupBoxCtrl/Button_OK", "click Button_ListBack",
+				"wait 2", "click 0990", "click Btn_BuildUp", "wait 5");
+			Assert.Contains("popup: Not enough gold to upgrade.", output);		// star 2 costs 300
+			GameServer.Account account = run.Account("bob");
+			Assert.Equal(new[] { 100, 12, 10 }, new[] { account.gold, account.tanks.Single(t => t.birthID == 2).lv, account.items[19] });
+		}
+	}
+
+	[Fact]
 	public void J16_LimitBreakRaisesTheStarWithTheSameModel() {
 		using (GameRun run = new GameRun(Bob("\"gold\": 1500, \"medal\": 20, "
 			+ Tanks(Tank(3, 4, 1, 100), Tank(3, 1, 1, 100), Tank(4, 2, 2, 3), Tank(3, 6, 2, 200))))) {

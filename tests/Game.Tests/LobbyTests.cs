@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using SimpleJSON;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -86,6 +87,26 @@ public class LobbyTests {
 			Assert.Contains(Limits("3", "9/18", "29"), looks[3]);
 			Assert.Contains(Limits("0", "0/18", "0"), looks[4]);
 			Assert.Contains(Limits("0", "0/18", "0"), run.Play("wait 1", "look").Replace("\r", ""));
+		}
+	}
+
+	[Fact]
+	public void ATankRaisedByATapComesDownWithItsTile() {
+		using (GameRun run = new GameRun(Accounts(Bob))) {
+			float[] heights = new float[3];
+			run.InProcess("Bob", host => {
+				foreach (string line in new[] { "wait 1.5", "click UI_Lobby/UI_RollBook/Button_Close", "click Grid/1", "tap LobbyTankPosition0" })
+					host.Execute(line);
+				Transform tile = GameObject.Find("LobbyTankPosition0").transform;
+				Transform tank = tile.Cast<Transform>().Single(t => t.name.EndsWith("(Clone)"));
+				for (int i = 0; i < 3; i++) {
+					host.Execute("tap LobbyTankPosition0");		// off, then on again: the tank rises
+					host.Execute("tap LobbyTankPosition0");
+					heights[i] = tank.position.y - tile.position.y;
+				}
+			});
+			Assert.Equal(heights[0], heights[2]);
+			Assert.True(heights[0] > 0.4f);
 		}
 	}
 

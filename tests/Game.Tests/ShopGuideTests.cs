@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -51,28 +49,17 @@ public class ShopGuideTests {
 	[Fact]
 	public void CashGoodsStayUnpaidUntilAPurchaseIsReported() {
 		using (GameRun run = new GameRun(Buyer)) {
-			Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + run.Server.Port);
-			PlayerPrefs.SetString("nick", "buyer");
-			PlayerPrefs.SetString("passwd", "pw");
-			TextWriter console = Console.Out;
-			StringWriter output = new StringWriter();
-			Console.SetOut(output);
-			try {
-				Host host = new Host();
-				host.Start();
+			string output = run.InProcess("buyer", host => {
 				foreach (string line in new[] { "wait 1", "click Button_Shop", "wait 1", "click Tab_Core", "click Goods121/BuyBtn", "click Goods123/BuyBtn", "wait 1" })
 					host.Execute(line);
 				Assert.Equal(40, run.Account("buyer").core);
 				Soomla.Store.StoreEvents.OnMarketPurchase(new Soomla.Store.PurchasableVirtualItem("core_123"), "token", new Dictionary<string, string>(), "{\"orderId\":\"1\"}");
 				host.Execute("wait 1");
 				host.Execute("look");
-			}
-			finally {
-				Console.SetOut(console);
-			}
-			Assert.Contains("billing: purchase of core_121 cancelled (unpaid)", output.ToString());
-			Assert.Contains("billing: purchase of core_123 cancelled (unpaid)", output.ToString());
-			Assert.Contains("Upbar_Core/Label: 160", output.ToString());
+			});
+			Assert.Contains("billing: purchase of core_121 cancelled (unpaid)", output);
+			Assert.Contains("billing: purchase of core_123 cancelled (unpaid)", output);
+			Assert.Contains("Upbar_Core/Label: 160", output);
 			Assert.Equal(160, run.Account("buyer").core);
 		}
 	}
