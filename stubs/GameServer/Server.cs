@@ -1,6 +1,6 @@
 // Stand-in for the game server: listens on loopback, one JSON object per line each way (UTF-8,
 // '\n'), keeps accounts by nick (in memory, and in the accounts file when given; see Account.cs)
-// and answers every request the client sends (notes/protocol.md and the conventions' additions)
+// and answers every request the client sends
 // from the account's state and the game's tables (Tables.cs).
 //
 // Rules of its own, where the client only shows the outcome:

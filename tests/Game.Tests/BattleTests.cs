@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// The campaign map, the battle preparation and the battle (J22-J24), played from the lobby's
+/// The campaign map, the battle preparation and the battle, played from the lobby's
 /// BATTLE button by a player at step 3, where the stages below play plain battles.
 /// </summary>
 public class BattleTests {

@@ -14,7 +14,7 @@ public class BootLoginTests {
 	}
 
 	[Fact]
-	public void J1_BootShowsTheNoticeAndAsksForALogin() {
+	public void BootShowsTheNoticeAndAsksForALogin() {
 		using (GameRun run = new GameRun()) {
 			string output = run.Play("wait 0.5", "look");
 			Assert.StartsWith("scene: Init\nscene: Login\n", output.Replace("\r", ""));
@@ -23,7 +23,7 @@ public class BootLoginTests {
 	}
 
 	[Fact]
-	public void J2_TermsThenANewNickLogsIn() {
+	public void TermsThenANewNickLogsIn() {
 		using (GameRun run = new GameRun()) {
 			// The terms cover lies in front of the form until all three are accepted.
 			string output = run.Play("wait 0.5", "type Input_nick Tiger", "type Input_pass pw", "click Button_OK", "wait 1");
@@ -44,7 +44,7 @@ public class BootLoginTests {
 	}
 
 	[Fact]
-	public void J3_IntroThenTwentyFiveLinesThenDeploy() {
+	public void IntroThenTwentyFiveLinesThenDeploy() {
 		using (GameRun run = new GameRun()) {
 			run.NewPlayer("Tiger");
 			// Line 0 is typed out by the first look; the message box's Button_Next_Scenario then goes
@@ -60,7 +60,7 @@ public class BootLoginTests {
 	}
 
 	[Fact]
-	public void J26_ALostServerOffersARestartIntoInit() {
+	public void ALostServerOffersARestartIntoInit() {
 		using (GameRun run = new GameRun(Step1)) {
 			run.NewPlayer("Tiger");
 			using (Process game = run.Start()) {

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The story cut scenes (J25): a story stage started at its scenario step plays its cut scene, the
+/// The story cut scenes: a story stage started at its scenario step plays its cut scene, the
 /// dialogue clicks through, the step moves on and is saved, the reward shows, the next scene loads.
 /// </summary>
 public class CutSceneTests {

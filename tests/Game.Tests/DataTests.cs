@@ -45,7 +45,7 @@ public class DataTests {
 			Assert.Matches("^[ -~]+$", eng);
 		}
 		finally {
-			PlayerPrefs.SetInt("language", 1);
+			PlayerPrefs.SetInt("language", (int)GAME_LANGUAGE_TYPE.Eng);
 			StaticDataManager.DelLocalizeData();
 			StaticDataManager.LoadLocalizeData();
 		}

@@ -46,7 +46,7 @@ public class GarageLotteryTests {
 	}
 
 	[Fact]
-	public void J18_RecruitsRevealTheTanksAndBringThemToTheLobby() {
+	public void RecruitsRevealTheTanksAndBringThemToTheLobby() {
 		using (GameRun run = new GameRun(Bob("\"gold\": 3000, \"medal\": 300, \"core\": 100, \"cargoCount\": 50, \"items\": {\"1\": 1}"))) {
 			string output = Play(run, "click Button_Tank_Lottery", "wait 1", "click Button_Gold1", "click Button_Back", "wait 5", "look",
 				"click Button_OK", "wait 2", "click Button_Medal10", "wait 16", "look", "click Button_OK_10", "wait 2",
@@ -67,7 +67,7 @@ public class GarageLotteryTests {
 	}
 
 	[Fact]
-	public void J17_TheGarageGrowsFromGettankAndFromItsPlusSlot() {
+	public void TheGarageGrowsFromGettankAndFromItsPlusSlot() {
 		using (GameRun run = new GameRun(Bob("\"gold\": 5500, \"cargoCount\": 2, " + Tanks(Tank(3, 1, 1, 10))))) {
 			string output = Play(run, "click Button_Tank_Lottery", "wait 1", "click Button_Gold10", "wait 1", "click Button_Yes", "wait 1",
 				"click Button_Back", "wait 1", "click Button_GARAGE", "wait 1", "look", "click 1001", "wait 1", "click Button_Yes", "wait 1");
@@ -81,7 +81,7 @@ public class GarageLotteryTests {
 	}
 
 	[Fact]
-	public void J14_BuildUpRaisesTheTankAndUsesUpTheMaterial() {
+	public void BuildUpRaisesTheTankAndUsesUpTheMaterial() {
 		using (GameRun run = new GameRun(Bob("\"gold\": 5000, " + Tanks(Tank(3, 1, 1, 10), Tank(4, 2, 2, 3))))) {
 			string output = Play(run, "click 2", "tap LobbyTankPosition0", "wait 1", "look", "click Button_GARAGE", "wait 1",
 				"click 0990", "wait 2", "click 0997", "wait 1", "click Btn_BuildUp", "wait 5", "look", "click Button_Back", "wait 1", "look");
@@ -101,7 +101,7 @@ public class GarageLotteryTests {
 	}
 
 	[Fact]
-	public void J15_BoosterUpgradeSpendsTheChosenChips() {
+	public void BoosterUpgradeSpendsTheChosenChips() {
 		using (GameRun run = new GameRun(Bob("\"gold\": 5000, \"items\": {\"19\": 10, \"20\": 10, \"22\": 10}, " + Tanks(Tank(3, 1, 1, 10), Tank(4, 2, 2, 3))))) {
 			string output = Play(run, "click Button_GARAGE", "wait 1", "click 0990", "wait 2", "click 0997", "wait 1",
 				"click Btn_BoosterUp", "wait 1", "look", "click Btn_Sel_Spear", "click Btn_Sel_Shield", "click Btn_Sel_Life",
@@ -128,7 +128,7 @@ public class GarageLotteryTests {
 	}
 
 	[Fact]
-	public void J16_LimitBreakRaisesTheStarWithTheSameModel() {
+	public void LimitBreakRaisesTheStarWithTheSameModel() {
 		using (GameRun run = new GameRun(Bob("\"gold\": 1500, \"medal\": 20, "
 			+ Tanks(Tank(3, 4, 1, 100), Tank(3, 1, 1, 100), Tank(4, 2, 2, 3), Tank(3, 6, 2, 200))))) {
 			// The two tanks of level 100 are both named 0900: the second (birthID 1) is picked as 0900#2.

@@ -38,7 +38,7 @@ public class LobbyTests {
 	}
 
 	[Fact]
-	public void J4_StatusBarShowsTheAccountAndRaisesTheFuelCapacity() {
+	public void StatusBarShowsTheAccountAndRaisesTheFuelCapacity() {
 		using (GameRun run = Lobby(Accounts(Bob), out string output, "look", "wait 2", "look",
 			"click Button_FuelPlus", "wait 0.5", "click Button_Yes", "wait 0.5", "look")) {
 			output = output.Replace("\r", "");
@@ -73,7 +73,7 @@ public class LobbyTests {
 	}
 
 	[Fact]
-	public void J5_TanksArePlacedMovedReleasedAndComeBackAfterARestart() {
+	public void TanksArePlacedMovedReleasedAndComeBackAfterARestart() {
 		using (GameRun run = Lobby(Accounts(Bob), out string output, "click Grid/1", "tap LobbyTankPosition0", "look",
 			"tap LobbyTankPosition4", "click Grid/2", "tap LobbyTankPosition1", "look")) {
 			output = output.Replace("\r", "");
@@ -111,7 +111,7 @@ public class LobbyTests {
 	}
 
 	[Fact]
-	public void J6_TheBattleButtonChecksTanksThenLevelThenFuel() {
+	public void TheBattleButtonChecksTanksThenLevelThenFuel() {
 		using (GameRun run = Lobby(Accounts(Bob.Replace("\"fuel\": 10", "\"fuel\": 0")), out string output, "click Button_BATTLE",
 			"click Grid/1", "tap LobbyTankPosition0", "click Grid/2", "tap LobbyTankPosition1", "click Button_BATTLE",
 			"click ReleaseBtn1", "click Button_BATTLE", "wait 0.5")) {
@@ -125,7 +125,7 @@ public class LobbyTests {
 	}
 
 	[Fact]
-	public void J7_AdsGrantCoreUntilTheDailyLimit() {
+	public void AdsGrantCoreUntilTheDailyLimit() {
 		string[] ads = Enumerable.Range(0, 6).SelectMany(i => new[] { "click Button_Ads", "wait 0.5" }).ToArray();
 		using (GameRun run = Lobby(Accounts(Bob), out string output, ads.Concat(new[] { "look" }).ToArray())) {
 			Assert.Contains("popup: Thanks for watching! | 3", output);
@@ -136,7 +136,7 @@ public class LobbyTests {
 	}
 
 	[Fact]
-	public void J8_TheForumFollowsTheSavedLanguage() {
+	public void TheForumFollowsTheSavedLanguage() {
 		using (GameRun run = Lobby(Accounts(Bob), out string output, "click Button_Forum", "click Button_Option",
 			"click Button_Korean", "wait 1", "click Button_Forum")) {
 			Assert.Equal(new[] { "url: http://community.example/", "url: http://board.example/" },
@@ -145,7 +145,7 @@ public class LobbyTests {
 	}
 
 	[Fact]
-	public void J9_RankingListsEveryAccountByExpOnce() {
+	public void RankingListsEveryAccountByExpOnce() {
 		string dave = "\"dave\": {\"passwd\": \"x\", \"exp\": 3}";
 		using (GameRun run = Lobby(Accounts(Bob, Carol, dave), out string output, "click Button_Ranking", "wait 0.5",
 			"click Button_Rank_Close", "click Button_Ranking", "wait 0.5", "look")) {
@@ -157,7 +157,7 @@ public class LobbyTests {
 	}
 
 	[Fact]
-	public void J10_MailFillsTheTabsAndGetsItems() {
+	public void MailFillsTheTabsAndGetsItems() {
 		using (GameRun run = Lobby(Accounts(Bob), out string output, "look", "click Button_PostBox", "look", "click Tab_Fuel", "look",
 			"click Tab_Wait", "look", "click Tab_Medal", "click ScrollView_Medal/Grid/2/Button_Get", "wait 0.5", "look",
 			"click Tab_Gift", "click ScrollView_Gift/Grid/2/Button_Get", "click Button_Yes", "wait 0.5", "look")) {
@@ -190,7 +190,7 @@ public class LobbyTests {
 	}
 
 	[Fact]
-	public void J11_TheRollBookStampsANewDayAndThenGoesOnToTheTutorial() {
+	public void TheRollBookStampsANewDayAndThenGoesOnToTheTutorial() {
 		string step4 = "{\"Bob\": {\"passwd\": \"pw\", \"scenarioStep\": 4, \"rollBook\": 6}}";
 		using (GameRun run = new GameRun(step4)) {
 			string output = run.NewPlayer("Bob", "wait 1", "click UI_Lobby/UI_RollBook/Button_Close", "wait 0.5", "look");
@@ -208,7 +208,7 @@ public class LobbyTests {
 	}
 
 	[Fact]
-	public void J12_SettingsVolumePushLanguageAndLogout() {
+	public void SettingsVolumePushLanguageAndLogout() {
 		string[] volume = new[] { "click Button_Option" }.Concat(Enumerable.Repeat("click Button_Down", 12)).Concat(new[] { "look", "click Button_Up", "look" }).ToArray();
 		using (GameRun run = Lobby(Accounts(Bob), out string output, "click Button_Option", "click Button_Down", "click Button_Down",
 			"click Button_Down", "look", "click Button_Push", "click Button_Korean", "wait 1", "look")) {
@@ -228,7 +228,7 @@ public class LobbyTests {
 	}
 
 	[Fact]
-	public void J12_LeaveRemovesTheAccountAndFreesTheNick() {
+	public void LeaveRemovesTheAccountAndFreesTheNick() {
 		using (GameRun run = Lobby(Accounts(Bob), out string output, "click Button_Option", "click Button_Leave", "click Button_Yes", "wait 1")) {
 			Assert.Contains("popup: Delete your account?", output);
 			Assert.EndsWith("scene: Init\nscene: Login", output.Replace("\r", "").Trim());
@@ -255,7 +255,7 @@ public class LobbyTests {
 	}
 
 	[Fact]
-	public void J19_TheLockGoesThroughTheServerAndKeepsTheTankFromTheGarage() {
+	public void TheLockGoesThroughTheServerAndKeepsTheTankFromTheGarage() {
 		using (GameRun run = Lobby(Accounts(Bob), out string output, "click 2/LockBtn", "wait 0.5", "click Button_GARAGE",
 			"wait 1", "click Grid/0990", "wait 1", "click Grid/0991", "wait 0.5")) {
 			Assert.Equal(1, run.Account("Bob").tanks.Find(t => t.birthID == 2).resLock);

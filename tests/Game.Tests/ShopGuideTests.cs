@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Xunit;
 
 /// <summary>
-/// J20 shop and J21 tank guide, reached from the lobby by a player past the tutorials.
+/// The shop and the tank guide, reached from the lobby by a player past the tutorials.
 /// </summary>
 public class ShopGuideTests {
 

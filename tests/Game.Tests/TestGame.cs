@@ -9,7 +9,7 @@ static class TestGame {
 
 	static TestGame() {
 		Environment.SetEnvironmentVariable("GAME_PREFS", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json"));
-		PlayerPrefs.SetInt("language", 1);
+		PlayerPrefs.SetInt("language", (int)GAME_LANGUAGE_TYPE.Eng);
 		Immortal<DataManager>.instance.LoadStaticData();
 	}
 

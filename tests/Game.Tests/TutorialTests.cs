@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The tutorials (J13), played through the host against the server stand-in: each overlay
+/// The tutorials, played through the host against the server stand-in: each overlay
 /// ("TutorialN_StepM(Clone)", a blank prefab) is probed with a click, which prints "error: no
 /// active ..." once the step has moved on; the step the server keeps is checked at the end.
 /// </summary>
@@ -46,7 +46,7 @@ public class TutorialTests {
 	}
 
 	[Fact]
-	public void J13_Tutorial1_ANewPlayerRecruitsPlacesATankAndFightsTheFirstBattle() {
+	public void Tutorial1_ANewPlayerRecruitsPlacesATankAndFightsTheFirstBattle() {
 		using (GameRun run = new GameRun()) {
 			string output = run.NewPlayer("Tiger", new[] { "wait 0.5", "click Button_GoDeploy", "wait 8" }
 				.Concat(Clicks("Button_Next_Scenario", 49)).Concat(new[] { "wait 3", "click UI_Lobby/UI_RollBook/Button_Close",
@@ -66,7 +66,7 @@ public class TutorialTests {
 	}
 
 	[Fact]
-	public void J13_Tutorial2_TheRewardTanksAreBuiltUpInTheGarageAndTheStepMovesOnToSix() {
+	public void Tutorial2_TheRewardTanksAreBuiltUpInTheGarageAndTheStepMovesOnToSix() {
 		string tiger = "{\"Tiger\": {\"passwd\": \"pw\", \"scenarioStep\": 4, \"gold\": 2000, \"lastLoginDay\": \"" + Today()
 			+ "\", \"tanks\": [{\"id\": 3, \"birthID\": 1, \"lv\": 5, \"atk\": 40, \"def\": 12, \"hp\": 130}]}}";
 		using (GameRun run = new GameRun(tiger)) {
@@ -88,7 +88,7 @@ public class TutorialTests {
 	}
 
 	[Fact]
-	public void J13_Tutorial3_TheLastArrasBattleLeadsThroughTheLimitBreakToTheEndingAndStep13() {
+	public void Tutorial3_TheLastArrasBattleLeadsThroughTheLimitBreakToTheEndingAndStep13() {
 		using (GameRun run = new GameRun(Step10)) {
 			string output = run.NewPlayer("cmdr", Win1050.Concat(new[] { "click Btn_Vic_Loby", "wait 9" })
 				.Concat(Clicks("Button_Next_Scenario", 15)).Concat(new[] { "look", "click Button_Next_Scenario", "wait 8",
