@@ -28,26 +28,26 @@ public class BattleCtl : MonoBehaviour
 	bool isBattleEnd = false;
 	TankDB.TankInfo cannonSupportTankInfo = new TankDB.TankInfo();
 
-	GameObject[] tankArray = new GameObject[9];
-	GameObject[] tankArray_enemy = new GameObject[9];
-	TankDB.TankInfo[] tankInfoArray = new TankDB.TankInfo[9];
-	TankDB.TankInfo[] tankInfoArray_enemy = new TankDB.TankInfo[9];
+	GameObject[] tankArray = new GameObject[GameDefine.MaxBattleMember];
+	GameObject[] tankArray_enemy = new GameObject[GameDefine.MaxBattleMember];
+	TankDB.TankInfo[] tankInfoArray = new TankDB.TankInfo[GameDefine.MaxBattleMember];
+	TankDB.TankInfo[] tankInfoArray_enemy = new TankDB.TankInfo[GameDefine.MaxBattleMember];
 
-	GameObject[] attackerEffArray = new GameObject[9];
-	GameObject[] attackerEffArray_enemy = new GameObject[9];
-	GameObject[] defenderEffArray = new GameObject[9];
-	GameObject[] defenderEffArray_enemy = new GameObject[9];
-	GameObject[] attackLineEffArray = new GameObject[9];
-	GameObject[] attackLineEffArray_enemy = new GameObject[9];
+	GameObject[] attackerEffArray = new GameObject[GameDefine.MaxBattleMember];
+	GameObject[] attackerEffArray_enemy = new GameObject[GameDefine.MaxBattleMember];
+	GameObject[] defenderEffArray = new GameObject[GameDefine.MaxBattleMember];
+	GameObject[] defenderEffArray_enemy = new GameObject[GameDefine.MaxBattleMember];
+	GameObject[] attackLineEffArray = new GameObject[GameDefine.MaxBattleMember];
+	GameObject[] attackLineEffArray_enemy = new GameObject[GameDefine.MaxBattleMember];
 
-	GameObject[] tankSwpanPtArray = new GameObject[9];
-	GameObject[] tankSwpanPtArray_enemy = new GameObject[9];
+	GameObject[] tankSpawnPtArray = new GameObject[GameDefine.MaxBattleMember];
+	GameObject[] tankSpawnPtArray_enemy = new GameObject[GameDefine.MaxBattleMember];
 
-	GameObject[] trackSmokeEffArray = new GameObject[9];
-	GameObject[] trackSmokeEffArray_enemy = new GameObject[9];
+	GameObject[] trackSmokeEffArray = new GameObject[GameDefine.MaxBattleMember];
+	GameObject[] trackSmokeEffArray_enemy = new GameObject[GameDefine.MaxBattleMember];
 
-	int[] maxHp = new int[9];
-	int[] maxHp_enemy = new int[9];
+	int[] maxHp = new int[GameDefine.MaxBattleMember];
+	int[] maxHp_enemy = new int[GameDefine.MaxBattleMember];
 
 	bool[] attackLineEnable = new bool[3];
 	bool[] attackLineEnable_enemy = new bool[3];
@@ -73,7 +73,7 @@ public class BattleCtl : MonoBehaviour
 
 				if (null == Instance)
 				{
-					Instance = new GameObject("BattleCtl").AddComponent<BattleCtl>() as BattleCtl;
+					Instance = new GameObject("BattleCtl").AddComponent<BattleCtl>();
 				}
 			}
 
@@ -84,7 +84,7 @@ public class BattleCtl : MonoBehaviour
 	void Awake()
 	{
 		Time.timeScale = 1;
-		for (int i = 0; i < 9; i++) {
+		for (int i = 0; i < GameDefine.MaxBattleMember; i++) {
 			tankInfoArray[i] = new TankDB.TankInfo ();
 			tankInfoArray_enemy[i] = new TankDB.TankInfo ();
 		}
@@ -158,10 +158,10 @@ public class BattleCtl : MonoBehaviour
 			curBattleState = BATTLE_STATE._BATTLE_END_WAIT;
 
 			//보상요청
-			JSONClass json2 = new JSONClass ();
-			json2.Add ("cmd", new JSONData ("STAGE_REWARD_REQ"));
-			json2.Add ("msg", new JSONData ("WIN"));
-			json2.Add ("stageLv", new JSONData ((int)Singleton<EntryManager>.instance.GetStageLevelID () + ""));
+			JSONClass winJson = new JSONClass ();
+			winJson.Add ("cmd", new JSONData ("STAGE_REWARD_REQ"));
+			winJson.Add ("msg", new JSONData ("WIN"));
+			winJson.Add ("stageLv", new JSONData ((int)Singleton<EntryManager>.instance.GetStageLevelID () + ""));
 
 			int curStageNum = curStageInfo.id % 1000 - 1;
 			int beforeClearState = InstanceDataManager.curStageClearList[curStageNum];
@@ -170,13 +170,13 @@ public class BattleCtl : MonoBehaviour
 			int plusStarNum = InstanceDataManager.curStageClearList [curStageNum] - beforeClearState;
 
 			if (clearInfo == string.Empty) {
-				json2.Add ("newRecord", new JSONData ("N"));
+				winJson.Add ("newRecord", new JSONData ("N"));
 			} else {
-				json2.Add ("newRecord", new JSONData ("Y"));
-				json2.Add ("record", new JSONData (clearInfo));
-				json2.Add ("plusStar", new JSONData (plusStarNum.ToString()));
+				winJson.Add ("newRecord", new JSONData ("Y"));
+				winJson.Add ("record", new JSONData (clearInfo));
+				winJson.Add ("plusStar", new JSONData (plusStarNum.ToString()));
 			}
-			CrossCtl.instance.sendMessageToServer (json2.ToString());
+			CrossCtl.instance.sendMessageToServer (winJson.ToString());
 
 			UI_Battle.instance.SetUiInputBlock (true);
 			break;
@@ -210,7 +210,7 @@ public class BattleCtl : MonoBehaviour
 			break;
 		}
 
-		for (int i = 0; i < 9; i++) 
+		for (int i = 0; i < GameDefine.MaxBattleMember; i++) 
 		{
 			if (tankArray[i] != null) 
 			{
@@ -250,7 +250,7 @@ public class BattleCtl : MonoBehaviour
 
 	void AddSkillEff(SkillEffType _type, int _addVal, float delayTime)
 	{
-		for(int i = 0; i < 9; i++)
+		for(int i = 0; i < GameDefine.MaxBattleMember; i++)
 		{
 			if (Singleton<EntryManager>.instance.GetBattleMember () [i] == -1) {
 				continue;
@@ -294,7 +294,7 @@ public class BattleCtl : MonoBehaviour
 
 	void TankMoveStart()
 	{
-		for (int i = 0; i < 9; i++) {
+		for (int i = 0; i < GameDefine.MaxBattleMember; i++) {
 			if (trackSmokeEffArray [i] != null) {
 				trackSmokeEffArray [i].SetActive (true);
 			}
@@ -354,7 +354,7 @@ public class BattleCtl : MonoBehaviour
 
 	void TrackEffEnd()
 	{
-		for (int i = 0; i < 9; i++) {
+		for (int i = 0; i < GameDefine.MaxBattleMember; i++) {
 			if (trackSmokeEffArray [i] != null) {
 				trackSmokeEffArray [i].GetComponent<ParticleSystem> ().loop = false;
 			}
@@ -377,7 +377,7 @@ public class BattleCtl : MonoBehaviour
 		}
 		UI_Battle.instance.FirstAttackAni (firstAttackSide, _isLineAlive);
 
-		for (int i = 0; i < 9; i++) {
+		for (int i = 0; i < GameDefine.MaxBattleMember; i++) {
 			if (tankArray[i] == null) {
 				continue;
 			}
@@ -387,7 +387,7 @@ public class BattleCtl : MonoBehaviour
 				attackLineEffArray [i].SetActive (true);
 			}
 		}
-		for (int i = 0; i < 9; i++) {
+		for (int i = 0; i < GameDefine.MaxBattleMember; i++) {
 			if (tankArray_enemy[i] == null) {
 				continue;
 			}
@@ -410,7 +410,7 @@ public class BattleCtl : MonoBehaviour
 			_curAttackPos = curAttackPos_ENEMY;
 		}
 
-		for(; _curAttackPos < 9; _curAttackPos++)
+		for(; _curAttackPos < GameDefine.MaxBattleMember; _curAttackPos++)
 		{
 			if (curAttackSide == ATTACK_SIDE._OUR) {
 				curAttackPos_OUR = _curAttackPos;
@@ -542,13 +542,13 @@ public class BattleCtl : MonoBehaviour
 	{
 		//1. default
 		int _targetPos = Random.Range (_randMin, _ranMax + 1);
-		bool isFirstTargetOk = true;
+		bool needOtherTarget = true;
 		if (IsTargetOK (tanklist, entryTankList, _targetPos)) {
-			isFirstTargetOk = false;
+			needOtherTarget = false;
 		}
 
 		//2. 공격탱크 비어있음
-		if (isFirstTargetOk) 
+		if (needOtherTarget) 
 		{
 			int _seq = 1;
 			while (true) {
@@ -584,12 +584,12 @@ public class BattleCtl : MonoBehaviour
 
 	bool IsTargetOK(TankDB.TankInfo[] _tanklist, int[] _entryTankList, int _targetPos)
 	{
-		bool bIsNeedAdd = false;
+		bool isTargetOk = false;
 		if (_entryTankList [_targetPos] != -1 && _tanklist [_targetPos].hp > 0) 
 		{
-			bIsNeedAdd = true;
+			isTargetOk = true;
 		}
-		return bIsNeedAdd;
+		return isTargetOk;
 	}
 
 	void BattleStart()
@@ -802,7 +802,7 @@ public class BattleCtl : MonoBehaviour
 
 
 			int _gameResult = 0;
-			for (int i = 0; i < 9; i++) {
+			for (int i = 0; i < GameDefine.MaxBattleMember; i++) {
 				if (Singleton<EntryManager>.instance.GetBattleMember_EnemyID () [i] == -1) {
 					continue;
 				}
@@ -1020,7 +1020,7 @@ public class BattleCtl : MonoBehaviour
 		int _battleResult = 0;
 
 		//게임이 끝난지 체크
-		for (int i = 0; i < 9; i++) {
+		for (int i = 0; i < GameDefine.MaxBattleMember; i++) {
 			if (curAttackSide == ATTACK_SIDE._OUR) {
 				if (Singleton<EntryManager>.instance.GetBattleMember_EnemyID () [i] == -1) {
 					continue;
@@ -1096,7 +1096,7 @@ public class BattleCtl : MonoBehaviour
 			curBattleState = BATTLE_STATE._CANNON_FIRE;
 		}
 
-		for (int i = 0; i < 9; i++) 
+		for (int i = 0; i < GameDefine.MaxBattleMember; i++) 
 		{
 			if (attackerEffArray [i] != null) {
 				attackerEffArray [i].SetActive (false);
@@ -1131,7 +1131,7 @@ public class BattleCtl : MonoBehaviour
 	{
 		SoundManager.instance.PlayEffSound ("eff16");
 
-		for (int i = 0; i < 9; i++) {
+		for (int i = 0; i < GameDefine.MaxBattleMember; i++) {
 			if (tankArray [i] != null) {
 				if (tankInfoArray [i].hp <= 0) {
 					continue;
@@ -1166,7 +1166,7 @@ public class BattleCtl : MonoBehaviour
 		SoundManager.instance.PlayEffSound ("eff15");
 
 		cannonSupportTank.SetActive (true);
-		int _targetPos = Random.Range (0, 9);
+		int _targetPos = Random.Range (0, GameDefine.MaxBattleMember);
 
 		if (Singleton<EntryManager>.instance.GetBattleMember_EnemyID()[_targetPos] == -1 || tankInfoArray_enemy [_targetPos].hp <= 0) 
 		{
@@ -1216,7 +1216,7 @@ public class BattleCtl : MonoBehaviour
 			int[] _otherTargets = GetDestroyerAddTarget (_targetPos, true);
 			for (int i = 0; i < _otherTargets.Length; i++) 
 			{
-				if (_otherTargets[i] < 0 || _otherTargets[i] >= 9)
+				if (_otherTargets[i] < 0 || _otherTargets[i] >= GameDefine.MaxBattleMember)
 				{
 					continue;
 				}
@@ -1478,7 +1478,7 @@ public class BattleCtl : MonoBehaviour
 			SoundManager.instance.PlayEffSound ("eff10");
 
 			int _gameResult = 0;
-			for (int i = 0; i < 9; i++) {
+			for (int i = 0; i < GameDefine.MaxBattleMember; i++) {
 				if (Singleton<EntryManager>.instance.GetBattleMember_EnemyID () [i] == -1) {
 					continue;
 				}
@@ -1541,13 +1541,13 @@ public class BattleCtl : MonoBehaviour
 		UI_Battle.instance.TurnEndAni (curAttackSide);
 
 		if (curAttackSide == ATTACK_SIDE._OUR) {
-			if (curAttackPos_ENEMY >= 9) {
+			if (curAttackPos_ENEMY >= GameDefine.MaxBattleMember) {
 				curAttackPos_ENEMY = 0;
 			}
 
 			curAttackSide = ATTACK_SIDE._ENEMY;
 		} else {
-			if (curAttackPos_OUR >= 9) {
+			if (curAttackPos_OUR >= GameDefine.MaxBattleMember) {
 				curAttackPos_OUR = 0;
 			}
 			curAttackSide = ATTACK_SIDE._OUR;
@@ -1562,7 +1562,7 @@ public class BattleCtl : MonoBehaviour
 			}
 		}
 
-		for (int i = 0; i < 9; i++) {
+		for (int i = 0; i < GameDefine.MaxBattleMember; i++) {
 			if (attackLineEffArray [i] != null) {
 				attackLineEffArray [i].SetActive (false);	
 			}
@@ -1661,14 +1661,14 @@ public class BattleCtl : MonoBehaviour
 
 	void SetTankPosition()
 	{
-		for (int i = 0; i < 9; i++) 
+		for (int i = 0; i < GameDefine.MaxBattleMember; i++) 
 		{
 			int tankID = Singleton<EntryManager>.instance.GetBattleMember () [i];
 			int nowLv = 0;
 			if (tankID == -1) {
 				tankInfoArray [i].hp = 0;
-				tankSwpanPtArray [i] = battleBG.transform.Find ("TankPos/Pos" + i).gameObject;
-				AddTankEff ("AttackLineEffect", tankSwpanPtArray, attackLineEffArray, i, false, false);
+				tankSpawnPtArray [i] = battleBG.transform.Find ("TankPos/Pos" + i).gameObject;
+				AddTankEff ("AttackLineEffect", tankSpawnPtArray, attackLineEffArray, i, false, false);
 			} else {
 				GameObject targetPosition = battleBG.transform.Find ("TankPos/Pos" + i).gameObject;
 				targetPosition.transform.position += new Vector3 (startSpawnPosX_our, 0, 0);
@@ -1711,14 +1711,14 @@ public class BattleCtl : MonoBehaviour
 		Singleton<EntryManager>.instance.SetBattleMember_Enemy (curStageInfo.enemy8_ID, curStageInfo.enemy8_POS, curStageInfo.enemy8_LV);
 		Singleton<EntryManager>.instance.SetBattleMember_Enemy (curStageInfo.enemy9_ID, curStageInfo.enemy9_POS, curStageInfo.enemy9_LV);
 
-		for (int i = 0; i < 9; i++) 
+		for (int i = 0; i < GameDefine.MaxBattleMember; i++) 
 		{
 			int tankID = Singleton<EntryManager>.instance.GetBattleMember_EnemyID () [i];
 			int tankLv = Singleton<EntryManager>.instance.GetBattleMember_EnemyLV () [i];
 			if (tankID == -1) {
 				tankInfoArray_enemy [i].hp = 0;
-				tankSwpanPtArray_enemy [i] = battleBG.transform.Find ("TankPosEnemy/Pos" + i).gameObject;
-				AddTankEff ("AttackLineEffect", tankSwpanPtArray_enemy, attackLineEffArray_enemy, i, false, true);
+				tankSpawnPtArray_enemy [i] = battleBG.transform.Find ("TankPosEnemy/Pos" + i).gameObject;
+				AddTankEff ("AttackLineEffect", tankSpawnPtArray_enemy, attackLineEffArray_enemy, i, false, true);
 			} else {
 				GameObject targetPosition = battleBG.transform.Find ("TankPosEnemy/Pos" + i).gameObject;
 				targetPosition.transform.position += new Vector3 (startSpawnPosX_enemy, 0, 0);
@@ -1734,7 +1734,7 @@ public class BattleCtl : MonoBehaviour
 				Immortal<UI_Eff>.instance.SetTankAuraEff (ref tankArray_enemy [i], tankInfoArray_enemy [i].startGrade);
 
 				if (tankLv > 3) {
-					if (Singleton<EntryManager>.instance.GetStageLevelID () == STAGE_LEVEL._EASY) {
+					if (Singleton<EntryManager>.instance.GetStageLevelID () == STAGE_LEVEL._NORMAL) {
 						tankInfoArray_enemy [i].atk += (int)(tankLv / 3.0f + tankLv * 0.1f);
 						tankInfoArray_enemy [i].def += (int)(tankLv / 3.0f + tankLv * 0.1f);
 						tankInfoArray_enemy [i].hp += (int)(tankLv / 3.0f + tankLv * 0.1f);
@@ -1755,13 +1755,13 @@ public class BattleCtl : MonoBehaviour
 				AddTankEff ("TrackSmokeEffect", tankArray_enemy, trackSmokeEffArray_enemy, i, true, true);
 
 
-				int startGrade = tankLv - tankInfoArray_enemy [i].startGrade * 100;
-				if (startGrade <= 0) {
-					startGrade = 0;
+				int overLevel = tankLv - tankInfoArray_enemy [i].startGrade * 100;
+				if (overLevel <= 0) {
+					overLevel = 0;
 				} else {
-					startGrade += 100;
+					overLevel += 100;
 				}
-				int _grade = startGrade / 100 + tankInfoArray_enemy [i].startGrade;
+				int _grade = overLevel / 100 + tankInfoArray_enemy [i].startGrade;
 
 
 				UI_Battle.instance.SetHpGauge (i, ATTACK_SIDE._ENEMY, _grade, tankLv, tankInfoArray_enemy [i].type);

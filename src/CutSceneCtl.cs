@@ -23,21 +23,21 @@ public class CutSceneCtl : MonoBehaviour
 	private StageDB.StageInfo		curStageInfo;
 	private BgDB.BgInfo				curBgInfo;
 	
-	private GameObject[]			tankArray = new GameObject[9];
-	private GameObject[]			tankArray_enemy = new GameObject[9];
-	private TankDB.TankInfo[]		tankInfoArray = new TankDB.TankInfo[9];
-	private TankDB.TankInfo[]		tankInfoArray_enemy = new TankDB.TankInfo[9];
+	private GameObject[]			tankArray = new GameObject[GameDefine.MaxBattleMember];
+	private GameObject[]			tankArray_enemy = new GameObject[GameDefine.MaxBattleMember];
+	private TankDB.TankInfo[]		tankInfoArray = new TankDB.TankInfo[GameDefine.MaxBattleMember];
+	private TankDB.TankInfo[]		tankInfoArray_enemy = new TankDB.TankInfo[GameDefine.MaxBattleMember];
 	
-	private GameObject[]			attackerEffArray = new GameObject[9];
-	private GameObject[]			attackerEffArray_enemy = new GameObject[9];
-	private GameObject[]			defenderEffArray = new GameObject[9];
-	private GameObject[]			defenderEffArray_enemy = new GameObject[9];
-	private GameObject[]			attackLineEffArray = new GameObject[9];
-	private GameObject[]			attackLineEffArray_enemy = new GameObject[9];
-	private GameObject[]			tankSwpanPtArray = new GameObject[9];
-	private GameObject[]			tankSwpanPtArray_enemy = new GameObject[9];
-	private GameObject[]			trackSmokeEffArray = new GameObject[9];
-	private GameObject[]			trackSmokeEffArray_enemy = new GameObject[9];
+	private GameObject[]			attackerEffArray = new GameObject[GameDefine.MaxBattleMember];
+	private GameObject[]			attackerEffArray_enemy = new GameObject[GameDefine.MaxBattleMember];
+	private GameObject[]			defenderEffArray = new GameObject[GameDefine.MaxBattleMember];
+	private GameObject[]			defenderEffArray_enemy = new GameObject[GameDefine.MaxBattleMember];
+	private GameObject[]			attackLineEffArray = new GameObject[GameDefine.MaxBattleMember];
+	private GameObject[]			attackLineEffArray_enemy = new GameObject[GameDefine.MaxBattleMember];
+	private GameObject[]			tankSpawnPtArray = new GameObject[GameDefine.MaxBattleMember];
+	private GameObject[]			tankSpawnPtArray_enemy = new GameObject[GameDefine.MaxBattleMember];
+	private GameObject[]			trackSmokeEffArray = new GameObject[GameDefine.MaxBattleMember];
+	private GameObject[]			trackSmokeEffArray_enemy = new GameObject[GameDefine.MaxBattleMember];
 	private List<int>				enemyPosList = new List<int>();
 	private GameObject				resCannonBall;
 	private GameObject				objTank0;
@@ -58,7 +58,6 @@ public class CutSceneCtl : MonoBehaviour
 	private int						tankFireIndex;
 	private int						optNumber;
     public AnimationClip               last_cam_aniClip;
-    private static Dictionary<string, int> cz;
 
 	private CrossCtl cc;
     private static CutSceneCtl Instance = null;
@@ -95,7 +94,7 @@ public class CutSceneCtl : MonoBehaviour
 
 		// TankInfo slots must exist before SetTankPosition_our and SetTankPosition_enemy write hp
 		// into them or pass them by ref to GetTankInfo.
-		for(int i=0;i<9;i++)
+		for(int i=0;i<GameDefine.MaxBattleMember;i++)
 		{
 			tankInfoArray[i] = new TankDB.TankInfo();
 			tankInfoArray_enemy[i] = new TankDB.TankInfo();
@@ -502,19 +501,19 @@ public class CutSceneCtl : MonoBehaviour
 		}
 		
 		float _angle = -25;
-		float rand = 0;
+		float _yaw = 0;
 		if(Singleton<EntryManager>.instance.GetStageID() == 5045)
 		{
 			_angle = -18;
-			rand = UnityEngine.Random.Range(0, 15);
+			_yaw = UnityEngine.Random.Range(0, 15);
 		}
 		if(tankArray[tankFireIndex].GetComponent<MoveTank>().GetTankTypeIsTerret())
 		{
-			tankArray[tankFireIndex].transform.Find("Turret/Cannon").localEulerAngles = new Vector3(_angle, rand, 0);
+			tankArray[tankFireIndex].transform.Find("Turret/Cannon").localEulerAngles = new Vector3(_angle, _yaw, 0);
 		}
 		else
 		{
-			tankArray[tankFireIndex].transform.Find("Cannon").localEulerAngles = new Vector3(_angle, rand, 0);
+			tankArray[tankFireIndex].transform.Find("Cannon").localEulerAngles = new Vector3(_angle, _yaw, 0);
 		}
 		
 		// The target starts at a random filled enemy slot. If that tank is gone, the search steps
@@ -1365,7 +1364,7 @@ public class CutSceneCtl : MonoBehaviour
 		
 		// Any of our tanks that sinks below -0.1 in local y is put back to y 0. This keeps tanks
 		// on the ground even though physics is involved.
-		for(int i=0;i<9;i++)
+		for(int i=0;i<GameDefine.MaxBattleMember;i++)
 		{
 			if(tankArray[i] == null)
 				continue;
@@ -1485,7 +1484,7 @@ public class CutSceneCtl : MonoBehaviour
 
 	public void TankMove_Stop()
 	{
-		for(int i=0;i<9;i++)
+		for(int i=0;i<GameDefine.MaxBattleMember;i++)
 		{
 			if(tankArray[i] == null)
 				continue;
@@ -1518,7 +1517,7 @@ public class CutSceneCtl : MonoBehaviour
 	
 	public void TankMove_Stop_Enemy()
 	{
-		for(int i=0;i<9;i++)
+		for(int i=0;i<GameDefine.MaxBattleMember;i++)
 		{
 			if(tankArray_enemy[i] == null)
 				continue;
@@ -1529,15 +1528,15 @@ public class CutSceneCtl : MonoBehaviour
 		}
 	}
 	
-	private void TankMoveToBattlePos_our(float moveDistance, float ourMoveSpeed)
+	private void TankMoveToBattlePos_our(float moveDistance, float moveDuration)
 	{
-		for(int i = 0; i < 9; i++)
+		for(int i = 0; i < GameDefine.MaxBattleMember; i++)
 		{
 			if(trackSmokeEffArray[i] != null && our_tank_create == true)
 				trackSmokeEffArray[i].SetActive(true);
 		}
 		
-		for(int i=0;i<9;i++)
+		for(int i=0;i<GameDefine.MaxBattleMember;i++)
 		{
 			if(our_tank_create == false)
 				break;
@@ -1545,7 +1544,7 @@ public class CutSceneCtl : MonoBehaviour
 			if(tankArray[i] == null)
 				continue;
 			
-			tankArray[i].GetComponent<MoveTank>().TankMove_Forward(moveDistance, ourMoveSpeed, this, "TankMove_Stop");
+			tankArray[i].GetComponent<MoveTank>().TankMove_Forward(moveDistance, moveDuration, this, "TankMove_Stop");
 		}
 
 		// For 1005, the run-tank animation is scheduled to start when our tanks arrive, after
@@ -1556,15 +1555,15 @@ public class CutSceneCtl : MonoBehaviour
 		}
 	}
 	
-	public void TankMoveToBattlePos_enemy(float moveDistance, float enemyMoveSpeed)
+	public void TankMoveToBattlePos_enemy(float moveDistance, float moveDuration)
 	{
-		for(int i = 0; i < 9; i++)
+		for(int i = 0; i < GameDefine.MaxBattleMember; i++)
 		{
 			if(trackSmokeEffArray_enemy[i] != null && enemy_tank_create == true)
 				trackSmokeEffArray_enemy[i].SetActive(true);
 		}
 		
-		for(int i=0;i<9;i++)
+		for(int i=0;i<GameDefine.MaxBattleMember;i++)
 		{
 			if(enemy_tank_create == false)
 				break;
@@ -1572,7 +1571,7 @@ public class CutSceneCtl : MonoBehaviour
 			if(tankArray_enemy[i] == null)
 				continue;
 			
-			tankArray_enemy[i].GetComponent<MoveTank>().TankMove_Forward(moveDistance, enemyMoveSpeed, null, string.Empty);
+			tankArray_enemy[i].GetComponent<MoveTank>().TankMove_Forward(moveDistance, moveDuration, null, string.Empty);
 		}
 		
 		// For stage 5015 the enemy advance also starts the enemy volley. The counters are reset so
@@ -1595,7 +1594,7 @@ public class CutSceneCtl : MonoBehaviour
 		TankAttackFire_5015_1(optNumber);
 
 		optNumber++;
-		if(optNumber == 9)
+		if(optNumber == GameDefine.MaxBattleMember)
 			return;
 		
 		Invoke("TankAttackFire_5015_enemy_1", 0.5f);
@@ -1609,7 +1608,7 @@ public class CutSceneCtl : MonoBehaviour
 			while(true)
 			{
 				_num++;
-				if(_num >= 9)
+				if(_num >= GameDefine.MaxBattleMember)
 				{
 					_num = 0;
 				}
@@ -1699,7 +1698,7 @@ public class CutSceneCtl : MonoBehaviour
 	
 	public void PlayTankMove(float moveDistance, float moveDuration)
 	{
-		for(int i = 0; i < 9; i++)
+		for(int i = 0; i < GameDefine.MaxBattleMember; i++)
 		{
 			if(tankArray[i] == null)
 				continue;
@@ -1734,7 +1733,7 @@ public class CutSceneCtl : MonoBehaviour
 		if(our_tank_create == false)
 			return;
 
-		for(int i=0;i<9;i++)
+		for(int i=0;i<GameDefine.MaxBattleMember;i++)
 		{
 			int _tankID = Singleton<EntryManager>.instance.GetBattleMember()[i];
 			// A member ID of -1 means an empty slot. It gets hp 0 and only an attack-line effect
@@ -1742,9 +1741,9 @@ public class CutSceneCtl : MonoBehaviour
 			if(_tankID == -1)
 			{
 				tankInfoArray[i].hp = 0;
-				tankSwpanPtArray[i] = battleBG.transform.Find("TankPos/Pos"+i).gameObject;
+				tankSpawnPtArray[i] = battleBG.transform.Find("TankPos/Pos"+i).gameObject;
 				
-				AddTankEff("AttackLineEffect", tankSwpanPtArray, attackLineEffArray, i, false, false);
+				AddTankEff("AttackLineEffect", tankSpawnPtArray, attackLineEffArray, i, false, false);
 			}
 			else
 			{
@@ -1800,15 +1799,15 @@ public class CutSceneCtl : MonoBehaviour
 		Singleton<EntryManager>.instance.SetBattleMember_Enemy(curStageInfo.enemy8_ID, curStageInfo.enemy8_POS, curStageInfo.enemy8_LV);
 		Singleton<EntryManager>.instance.SetBattleMember_Enemy(curStageInfo.enemy9_ID, curStageInfo.enemy9_POS, curStageInfo.enemy9_LV);
 		
-		for(int i=0;i<9;i++)
+		for(int i=0;i<GameDefine.MaxBattleMember;i++)
 		{
 			int _tankID = Singleton<EntryManager>.instance.GetBattleMember_EnemyID()[i];
 			int _tankLV = Singleton<EntryManager>.instance.GetBattleMember_EnemyLV()[i];
 			if(_tankID == -1)
 			{
 				tankInfoArray_enemy[i].hp = 0;
-				tankSwpanPtArray_enemy[i] = battleBG.transform.Find("TankPosEnemy/Pos"+i).gameObject;
-				AddTankEff("AttackLineEffect", tankSwpanPtArray_enemy, attackLineEffArray_enemy, i, false, true);
+				tankSpawnPtArray_enemy[i] = battleBG.transform.Find("TankPosEnemy/Pos"+i).gameObject;
+				AddTankEff("AttackLineEffect", tankSpawnPtArray_enemy, attackLineEffArray_enemy, i, false, true);
 			}
 			else
 			{

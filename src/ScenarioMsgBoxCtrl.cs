@@ -169,7 +169,7 @@ public class ScenarioMsgBoxCtrl : MonoBehaviour {
 	/// means the text was already complete, so a Next press can skip typing first and advance on
 	/// the second press.
 	/// </summary>
-	public bool FullMagRightNow()
+	public bool FullMsgRightNow()
 	{
 		bool bResult = false;
 

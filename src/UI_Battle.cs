@@ -38,8 +38,8 @@ public class UI_Battle : MonoBehaviour
     private int tempExp;
     private int blockingPanelTimeOut;
     private float curTimeScale;         //현재 시간 배율
-    GameObject[] gpGuagefArray = new GameObject[9];
-    GameObject[] gpGuagefArray_enemy = new GameObject[9];
+    GameObject[] hpGaugeArray = new GameObject[GameDefine.MaxBattleMember];
+    GameObject[] hpGaugeArray_enemy = new GameObject[GameDefine.MaxBattleMember];
     GameObject[] skillPos = new GameObject[5];
     List<Transform> stateLabelArry = new List<Transform>();
     List<string> scenarioMsg = new List<string>();//1050 시나리오
@@ -57,8 +57,7 @@ public class UI_Battle : MonoBehaviour
 
                 if (null == Instance)
                 {
-                    UI_Battle obj = new GameObject("UI_Battle").AddComponent<UI_Battle>();
-                    Instance = obj;
+                    Instance = new GameObject("UI_Battle").AddComponent<UI_Battle>();
                 }
             }
             return Instance;
@@ -271,7 +270,7 @@ public class UI_Battle : MonoBehaviour
 			string strInfo = string.Empty;
 			
 			// Language 0 picks the Korean text; any other value falls back to English.
-			if(PlayerPrefs.GetInt("language") == 0) {
+			if(PlayerPrefs.GetInt("language") == (int)GAME_LANGUAGE_TYPE.Kor) {
 				strInfo = "서버와 연결이 끊어졌습니다.\n게임을 다시 시작합니다.";
 			}
 			else {
@@ -859,7 +858,7 @@ public class UI_Battle : MonoBehaviour
         firstAttackSide = _firstAttackSide;
 
         TweenPosition tween;
-        if (firstAttackSide == ATTACK_SIDE.OUR)
+        if (firstAttackSide == ATTACK_SIDE._OUR)
         {
             tween = transform.Find("BattleFirstLabel_our").GetComponent<TweenPosition>();
         }
@@ -916,7 +915,7 @@ public class UI_Battle : MonoBehaviour
     private void BattleStartAniEnd()
     {
         TweenPosition tween;
-        if (firstAttackSide == ATTACK_SIDE.OUR)
+        if (firstAttackSide == ATTACK_SIDE._OUR)
         {
             tween = turnLabel_our.GetComponent<TweenPosition>();
         }
@@ -930,7 +929,7 @@ public class UI_Battle : MonoBehaviour
     public void TurnEndAni(ATTACK_SIDE attackSide)
     {
         TweenPosition tween;
-        if (attackSide == ATTACK_SIDE.OUR)
+        if (attackSide == ATTACK_SIDE._OUR)
         {
             tween = turnLabel_our.GetComponent<TweenPosition>();
         }
@@ -944,7 +943,7 @@ public class UI_Battle : MonoBehaviour
     public void TurnStartAni(ATTACK_SIDE attackSide)
     {
         TweenPosition tween;
-        if (attackSide == ATTACK_SIDE.OUR)
+        if (attackSide == ATTACK_SIDE._OUR)
         {
             tween = turnLabel_our.GetComponent<TweenPosition>();
         }
@@ -962,14 +961,14 @@ public class UI_Battle : MonoBehaviour
         hpGauge.transform.localScale = new Vector3(1, 1, 1);
         hpGauge.GetComponent<UISlider>().value = 1;
 
-        if (_side == ATTACK_SIDE.OUR)
+        if (_side == ATTACK_SIDE._OUR)
         {
-            gpGuagefArray[index] = hpGauge;
+            hpGaugeArray[index] = hpGauge;
         }
         else
         {
             hpGauge.transform.Find("Background/Foreground").GetComponent<UISprite>().spriteName = "hp_gage_2";
-            gpGuagefArray_enemy[index] = hpGauge;
+            hpGaugeArray_enemy[index] = hpGauge;
         }
 
         hpGauge.GetComponent<HpGauge>().SetStarAndLv(star, lv, _type);
@@ -977,16 +976,16 @@ public class UI_Battle : MonoBehaviour
 
     public void SetHpGaugePosition(Vector3 targetPos, int index, ATTACK_SIDE _side)
     {
-        Vector3 tempV = GetScreenPosition(targetPos);
-        if (_side == ATTACK_SIDE.OUR)
+        Vector3 screenPos = GetScreenPosition(targetPos);
+        if (_side == ATTACK_SIDE._OUR)
         {
             // The 0.14 offset is in UI world units, placing the gauge just above the unit's
             // projected screen position.
-            gpGuagefArray[index].transform.position = new Vector3(tempV.x, tempV.y + 0.14f, 0);
+            hpGaugeArray[index].transform.position = new Vector3(screenPos.x, screenPos.y + 0.14f, 0);
         }
         else
         {
-            gpGuagefArray_enemy[index].transform.position = new Vector3(tempV.x, tempV.y + 0.14f, 0);
+            hpGaugeArray_enemy[index].transform.position = new Vector3(screenPos.x, screenPos.y + 0.14f, 0);
         }
     }
 
@@ -995,33 +994,33 @@ public class UI_Battle : MonoBehaviour
         // The side is inverted here: OUR updates the enemy gauges, and SetStateLabel uses the same
         // mapping. Enemy gauges stay visible while above 0. Our gauges are hidden at full health
         // and at 0, and shown only while 0 < rate < 1.
-        if (_side == ATTACK_SIDE.OUR)
+        if (_side == ATTACK_SIDE._OUR)
         {
-            gpGuagefArray_enemy[index].GetComponent<UISlider>().value = rate;
+            hpGaugeArray_enemy[index].GetComponent<UISlider>().value = rate;
             if (rate > 0)
             {
-                gpGuagefArray_enemy[index].SetActive(true);
+                hpGaugeArray_enemy[index].SetActive(true);
             }
             else
             {
-                gpGuagefArray_enemy[index].SetActive(false);
+                hpGaugeArray_enemy[index].SetActive(false);
             }
         }
         else
         {
-            gpGuagefArray[index].GetComponent<UISlider>().value = rate;
+            hpGaugeArray[index].GetComponent<UISlider>().value = rate;
 
             if (rate >= 1)
             {
-                gpGuagefArray[index].SetActive(false);
+                hpGaugeArray[index].SetActive(false);
             }
             else if (rate > 0)
             {
-                gpGuagefArray[index].SetActive(true);
+                hpGaugeArray[index].SetActive(true);
             }
             else
             {
-                gpGuagefArray[index].SetActive(false);
+                hpGaugeArray[index].SetActive(false);
             }
         }
     }
@@ -1031,8 +1030,7 @@ public class UI_Battle : MonoBehaviour
         // Projects the world point through the main camera to screen space, then back into the
         // NGUI camera's world space, so the UI elements track the units.
         Vector3 mapScreenPos = Camera.main.WorldToScreenPoint(targetPos);//객체의 월드 좌표
-        Vector3 objectNemeTagPos = UICamera.mainCamera.ScreenToWorldPoint(mapScreenPos);//객체의 월드 좌표를 스크린 좌표로 변경
-        return objectNemeTagPos;
+        return UICamera.mainCamera.ScreenToWorldPoint(mapScreenPos);//객체의 월드 좌표를 스크린 좌표로 변경
     }
 
     public void SetStateLabel(int tankPos, int damage, ATTACK_SIDE _side, Vector4 _col)
@@ -1044,13 +1042,13 @@ public class UI_Battle : MonoBehaviour
             if (stateLabelArry[i].gameObject.activeSelf == false)
             {
                 Vector3 gpPos = new Vector3(0, 0, 0);
-                if (_side == ATTACK_SIDE.OUR)
+                if (_side == ATTACK_SIDE._OUR)
                 {
-                    gpPos = gpGuagefArray_enemy[tankPos].transform.localPosition;
+                    gpPos = hpGaugeArray_enemy[tankPos].transform.localPosition;
                 }
                 else
                 {
-                    gpPos = gpGuagefArray[tankPos].transform.localPosition;
+                    gpPos = hpGaugeArray[tankPos].transform.localPosition;
                 }
 
 
@@ -1122,7 +1120,7 @@ public class UI_Battle : MonoBehaviour
         SoundManager.instance.PlayEffSound("eff1");
         // The first tap while text is still typing only completes the message, and the step does
         // not advance.
-        if (ScenarioMsgBoxCtrl.instance.FullMagRightNow())
+        if (ScenarioMsgBoxCtrl.instance.FullMsgRightNow())
         {
             return;
         }
@@ -1238,7 +1236,7 @@ public class UI_Battle : MonoBehaviour
     {
         for (int i = 0; i < Singleton<EntryManager>.instance.GetBattleSkillInfoList().Count; i++)
         {
-            if ((int)Singleton<EntryManager>.instance.GetBattleSkillInfoList()[i].id == 0)
+            if (Singleton<EntryManager>.instance.GetBattleSkillInfoList()[i].id == SkillID._NONE)
             { continue; }
             else if (Singleton<EntryManager>.instance.GetBattleSkillInfoList()[i].p_a_type == 0)
             { continue; }

@@ -21,7 +21,7 @@ public class UI_BattleReady : MonoBehaviour
 	UILabel skillActiveInfoLabel;			// 액티브 스킬 정보 Label
 	UILabel battlePowerInfoLabel;			// 적 팀 전투력 <-> 권장 전투력 정보 Label
 
-	GameObject[] enemyPosInfo				= new GameObject[9]; // 9개의 위치 정보(왼속성, 가운데 속성, 오른속성..)
+	GameObject[] enemyPosInfo				= new GameObject[GameDefine.MaxBattleMember]; // 9개의 위치 정보(왼속성, 가운데 속성, 오른속성..)
 
 	// 스킬 리스트
 	UIGrid grid_passive;				// Passive 스킬이 담길 UIGrid
@@ -131,7 +131,7 @@ public class UI_BattleReady : MonoBehaviour
 		
 		SetSelectedStageInfo();
 		
-		Button_Cutscene_Enable();
+		Button_Cutscene_Disable();
 	}
 	
 	/// <summary>
@@ -249,7 +249,7 @@ public class UI_BattleReady : MonoBehaviour
 		UIEventListener.Get(button_Cutscene).onPress = Immortal<UI_Eff>.instance.OnBtnPressEff;
 	}
 
-	void Button_Cutscene_Enable()
+	void Button_Cutscene_Disable()
 	{
 		button_Cutscene.SetActive(false);
 	}

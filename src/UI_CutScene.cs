@@ -20,8 +20,7 @@ public class UI_CutScene : MonoBehaviour {
 				Instance = FindObjectOfType(typeof(UI_CutScene)) as UI_CutScene;
 				if (null == Instance)
 				{
-					GameObject prefab = new GameObject("UI_CutScene");
-					Instance = prefab.AddComponent<UI_CutScene>() as UI_CutScene;
+					Instance = new GameObject("UI_CutScene").AddComponent<UI_CutScene>();
 				}
 				
 			}
@@ -40,7 +39,7 @@ public class UI_CutScene : MonoBehaviour {
 	/// Suffix of the next "BomeEff" object for ExplosionEffPlay. It is never reset, so each chain
 	/// continues numbering from where the last one stopped.
 	/// </summary>
-	int otpStep;
+	int explosionEffStep;
 	string nextSceneName;
 	GameObject optObject;
 	List<string> scenarioMsg = new List<string>();
@@ -93,7 +92,7 @@ public class UI_CutScene : MonoBehaviour {
 	/// </summary>
 	public void SetScenarioMsgList(){//초기화
 		msgStep = 0;
-		otpStep = 0;	
+		explosionEffStep = 0;	
 		switch (Singleton<EntryManager>.instance.GetStageID ()) {
 		case 1002:
 			for( int i=0; i<=16; i++){
@@ -385,7 +384,7 @@ public class UI_CutScene : MonoBehaviour {
 	public void Scenario_next(GameObject btnObj){
 		SoundManager.instance.PlayEffSound ("eff1");
 		// While this returns true, the click only plays the sound and does not advance msgStep.
-		if (ScenarioMsgBoxCtrl.instance.FullMagRightNow()) {
+		if (ScenarioMsgBoxCtrl.instance.FullMsgRightNow()) {
 			return;
 		}
 		msgStep++;
@@ -906,16 +905,15 @@ public class UI_CutScene : MonoBehaviour {
 	/// 6, times 0.1: 0.3s to 0.6s. Other stages use a fixed 0.8s gap.
 	/// </summary>
 	void ExplosionEffPlay(){
-		string optStr = "BomeEff"+otpStep;
+		string optStr = "BomeEff"+explosionEffStep;
 		if (GameObject.Find (optStr) == null) {
 			return; 
 		}
 		GameObject.Find (optStr).GetComponent<ParticleSystem> ().Play ();	
-		otpStep++;
+		explosionEffStep++;
 		SoundManager.instance.PlayEffSound ("eff8");
 		if (Singleton<EntryManager>.instance.GetStageID () == 5050) {
-			float useTime = UnityEngine.Random.Range (3, 7) * 0.1f;
-			Invoke ("ExplosionEffPlay", useTime);
+			Invoke ("ExplosionEffPlay", UnityEngine.Random.Range (3, 7) * 0.1f);
 		} else {
 			Invoke ("ExplosionEffPlay", 0.8f);
 		}

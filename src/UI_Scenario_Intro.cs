@@ -58,7 +58,7 @@ public class UI_Scenario_Intro : MonoBehaviour {
     private void SetIntroMsg() {
         TextAsset textAsset;
         // Language 0 loads the Korean intro and any other value loads English.
-        if (PlayerPrefs.GetInt("language") == 0) {
+        if (PlayerPrefs.GetInt("language") == (int)GAME_LANGUAGE_TYPE.Kor) {
             textAsset = (TextAsset)Resources.Load("JSON/Txt_kor_intro");
         } else {
             textAsset = (TextAsset)Resources.Load("JSON/Txt_eng_intro");
@@ -102,7 +102,7 @@ public class UI_Scenario_Intro : MonoBehaviour {
         SoundManager.instance.PlayEffSound("eff1");
 
         //메시지 박스가 다 출력되지 않았을 때는, 다음 스텝으로 넘어가지 않게 한다. 이곳에서 식별한다.
-        if (ScenarioMsgBoxCtrl.instance.FullMagRightNow()) {
+        if (ScenarioMsgBoxCtrl.instance.FullMsgRightNow()) {
             return;
         }
 
