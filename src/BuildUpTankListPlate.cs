@@ -853,8 +853,8 @@ public class BuildUpTankListPlate : MonoBehaviour
 	private string GetSortName_star(int _star){
 		
 		// Higher star sorts first: star 5 gives "0006".
-		int sort_lv = 11 - _star;
-		return string.Format("{0:D4}", sort_lv);
+		int sort_star = 11 - _star;
+		return string.Format("{0:D4}", sort_star);
 	}
 	
 	private string GetSortName_type(TANK_TYPE _type){

@@ -34,8 +34,6 @@ public class GarageCtl : MonoBehaviour
 	private GameObject buildUpTankListPlate;
 	
 	private ParticleSystem upgradeTankEffect;
-	
-	private static Dictionary<string, int> db;
 
 	
 	void Awake ()
@@ -102,7 +100,7 @@ public class GarageCtl : MonoBehaviour
 		buildUpTankListPlate.GetComponent<BuildUpTankListPlate>().GoResultPage();
 		
 		
-		TankDB.TankInfo temp = StaticDataManager.GetTankInfo(_buildUpTank.birthID);
+		TankDB.TankInfo tankInfo = StaticDataManager.GetTankInfo(_buildUpTank.birthID);
 		
 		// For example, atk 120 in the reply against 100 stored gives a "+20" label; gains of zero
 		// or less leave the label empty.
@@ -112,18 +110,16 @@ public class GarageCtl : MonoBehaviour
 		int inc_lv = lv - _buildUpTank.hp;
 		
 		
-		string typeName = Immortal<UI_Eff>.instance.GetTankTypeName(temp.type);
-		
-		string labelStateString = StaticDataManager.GetTxtLocalizeInfo(temp.name).txt + "\n"
-			+ Immortal<UI_Eff>.instance.GetTankTypeName(temp.type) + "\n"
+		string labelStateString = StaticDataManager.GetTxtLocalizeInfo(tankInfo.name).txt + "\n"
+			+ Immortal<UI_Eff>.instance.GetTankTypeName(tankInfo.type) + "\n"
 			+ StaticDataManager.GetTxtLocalizeInfo("ATTACK_PWR").txt + " " + _buildUpTank.atk + "\n"
 			+ StaticDataManager.GetTxtLocalizeInfo("DEFENCE_PWR").txt + " " + _buildUpTank.def + "\n"
 			+ StaticDataManager.GetTxtLocalizeInfo("HP_PWR").txt + " " + _buildUpTank.hp;
 		
-		buildUpTankState.transform.Find("TankIcon").GetComponent<TankIcon>().InitTankIcon(_buildUpTank, temp);
+		buildUpTankState.transform.Find("TankIcon").GetComponent<TankIcon>().InitTankIcon(_buildUpTank, tankInfo);
 		buildUpTankState.transform.Find("state").GetComponent<UILabel>().text = labelStateString;
 		
-		buildUpTankState.transform.Find("Info").GetComponent<UILabel>().text = StaticDataManager.GetTxtLocalizeInfo(temp.description).txt;
+		buildUpTankState.transform.Find("Info").GetComponent<UILabel>().text = StaticDataManager.GetTxtLocalizeInfo(tankInfo.description).txt;
 		
 		//성공
 		if(successGrade == 0)
@@ -215,17 +211,17 @@ public class GarageCtl : MonoBehaviour
 
 					
 					// 해당 병사가 솔더 위치에 배치되어있었다면, 리리스 해준다. 
-					int buildUpTankHasID = jsonMsg["delID"].AsInt;
+					int resourceTankBirthID = jsonMsg["delID"].AsInt;
 					
 					// The tank used up by the upgrade is removed, then also taken off its lobby
 					// slot if it had one.
-					InstanceDataManager.DelHasTank(buildUpTankHasID);
+					InstanceDataManager.DelHasTank(resourceTankBirthID);
 					
 					for(int i=0; i<GameDefine.MaxBattleMember; i++)
 					{
 						int _hasID = PlayerPrefs.GetInt(InstanceDataManager.userAccountData.nick+"_lobbyPosID_"+i);
 						
-						if(buildUpTankHasID == _hasID)
+						if(resourceTankBirthID == _hasID)
 						{
 							InstanceDataManager.lobbyPosInfoDic.Remove(_hasID);
 							

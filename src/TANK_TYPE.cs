@@ -1,5 +1,5 @@
 /// <summary>
-/// TankDB type. _DESTROY is the spelling UI_Eff uses for _DESTROYER.
+/// TankDB type.
 /// </summary>
 public enum TANK_TYPE
 {
@@ -7,5 +7,4 @@ public enum TANK_TYPE
 	_HUNTER = 1,
 	_DESTROYER = 2,
 	COMMANDER = 3,
-	_DESTROY = _DESTROYER,
 }

@@ -66,7 +66,7 @@ public class UI_Eff : Immortal<UI_Eff> {
 		// Unknown types return an empty string. Each name is wrapped in an NGUI color code and
 		// reset to white afterward.
 		string tankTypeName = string.Empty;		
-		if( _type == TANK_TYPE._DESTROY){
+		if( _type == TANK_TYPE._DESTROYER){
 			tankTypeName = StaticDataManager.GetTxtLocalizeInfo("DESTROY").txt;
 			tankTypeName = "[833b00]" + tankTypeName + "[FFFFFF]";
 		}else if( _type == TANK_TYPE._HUNTER){

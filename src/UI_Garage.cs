@@ -49,7 +49,7 @@ public class UI_Garage : MonoBehaviour{
 			
 			string msg = string.Empty;
 			// Language 0 shows the Korean text; any other value shows English.
-			if( PlayerPrefs.GetInt("language") == 0){
+			if( PlayerPrefs.GetInt("language") == (int)GAME_LANGUAGE_TYPE.Kor){
 				msg = "서버와 연결이 끊어졌습니다.\n게임을 다시 시작합니다.";
 			}else{
 				msg = "Connection with the server has been lost.\nRestart the game.";

@@ -49,25 +49,25 @@ public class UI_GetTank : MonoBehaviour{
 	/// A missing item shows as 0.
 	/// </summary>
 	private void SetOrderSheetLabel(){
-		HasItemList.HasItemInfo has_0 = InstanceDataManager.GetHasItemInfo( 1 );
-		if( has_0 == null){
+		HasItemList.HasItemInfo goldOrderSheet = InstanceDataManager.GetHasItemInfo( 1 );
+		if( goldOrderSheet == null){
 		 	label_OrderSheet_gold.text = "" + 0;
 		}else{
-			label_OrderSheet_gold.text = "" + has_0.quantity;
+			label_OrderSheet_gold.text = "" + goldOrderSheet.quantity;
 		}
 		
-		HasItemList.HasItemInfo has_1 = InstanceDataManager.GetHasItemInfo( 2 );
-		if( has_1 == null ){
+		HasItemList.HasItemInfo medalOrderSheet = InstanceDataManager.GetHasItemInfo( 2 );
+		if( medalOrderSheet == null ){
 			label_OrderSheet_medal.text = "" + 0;
 		}else{
-			label_OrderSheet_medal.text = "" + has_1.quantity;
+			label_OrderSheet_medal.text = "" + medalOrderSheet.quantity;
 		}
 		
-		HasItemList.HasItemInfo has_2 = InstanceDataManager.GetHasItemInfo( 3 );
-		if( has_2 == null ){
+		HasItemList.HasItemInfo coreOrderSheet = InstanceDataManager.GetHasItemInfo( 3 );
+		if( coreOrderSheet == null ){
 			label_OrderSheet_core.text = "" + 0;
 		}else{
-			label_OrderSheet_core.text = "" + has_2.quantity;
+			label_OrderSheet_core.text = "" + coreOrderSheet.quantity;
 		}
 	}
 
@@ -241,7 +241,7 @@ public class UI_GetTank : MonoBehaviour{
 			SetUiInputBlock(false);
 						
 			string msg = string.Empty;
-			if( PlayerPrefs.GetInt("language") == 0){
+			if( PlayerPrefs.GetInt("language") == (int)GAME_LANGUAGE_TYPE.Kor){
 				msg = "서버와 연결이 끊어졌습니다.\n게임을 다시 시작합니다.";
 			}else{
 				msg = "Connection with the server has been lost.\nRestart the game.";
