@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Generic;
-using System.Collections.Generic;
-using System.Collections.Generic;
-using System.Collections.Generic;
 using UnityEngine;
 using SimpleJSON;
 
@@ -36,15 +32,13 @@ public class DeployCtl : MonoBehaviour
 	
 	private UILabel lable_status;
 	
-	private static Dictionary<string, int> da;
-	
 	private LevelDB levelDB = new LevelDB();
 	
 	/// <summary>
 	/// Nine model slots, indexed by deployment position; SetTankList only fills indices below
 	/// GameDefine.MaxBattleMember.
 	/// </summary>
-	private GameObject[] stageArray = new GameObject[9];
+	private GameObject[] stageArray = new GameObject[GameDefine.MaxBattleMember];
 
 
 	void Awake ()
@@ -148,13 +142,13 @@ public class DeployCtl : MonoBehaviour
 	{
 		// The slot index is read back from the tile object's name, so tiles must be named
 		// "LobbyTankPosition" plus a number.
-		int taggingInt = int.Parse(currentStation.name.Replace("LobbyTankPosition", string.Empty));
-		TankListPlate.instance.ReleaseBtnSetActive(taggingInt, false);
+		int stationPos = int.Parse(currentStation.name.Replace("LobbyTankPosition", string.Empty));
+		TankListPlate.instance.ReleaseBtnSetActive(stationPos, false);
 
 		currentStation.transform.position = new Vector3(currentStation.transform.position.x, 0f, currentStation.transform.position.z);
 		// A tank raised on the tile comes down with it, to the 0.4 above the tile it was placed at.
-		if(stageArray[taggingInt] != null){
-			stageArray[taggingInt].transform.position = new Vector3(stageArray[taggingInt].transform.position.x, currentStation.transform.position.y + 0.4f, stageArray[taggingInt].transform.position.z);
+		if(stageArray[stationPos] != null){
+			stageArray[stationPos].transform.position = new Vector3(stageArray[stationPos].transform.position.x, currentStation.transform.position.y + 0.4f, stageArray[stationPos].transform.position.z);
 		}
 		currentStation = null;
 	}
@@ -217,8 +211,8 @@ public class DeployCtl : MonoBehaviour
 								
 								ReleaseDeployTank(prevPos);
 								
-								GameObject obj2 = GameObject.Find ("LobbyTankPosition" + thisPos);
-								Immortal<UI_Eff>.instance.SpawnTankAtAnchor(ref stageArray[thisPos], obj2, "lobby", selectedHasTankID, thisPos, false);
+								GameObject plateObj = GameObject.Find ("LobbyTankPosition" + thisPos);
+								Immortal<UI_Eff>.instance.SpawnTankAtAnchor(ref stageArray[thisPos], plateObj, "lobby", selectedHasTankID, thisPos, false);
 
 								TankListPlate.instance.ReleaseBtnSetActive(thisPos, true);
 
@@ -228,14 +222,14 @@ public class DeployCtl : MonoBehaviour
 						}else{
 							//리스트에서 새로 가져왔다면
 							//리스트에서 선택된 TILE_ID를 가져오자. 
-							int tileID = TankListPlate.instance.GetSelectedSlot_TankID();
+							int selectedTankID = TankListPlate.instance.GetSelectedSlot_TankID();
 							// -1 means nothing is selected in the list, so an empty tile is only
 							// highlighted.
-							if(tileID != -1)
+							if(selectedTankID != -1)
 							{
 								//배치완료
-								GameObject obj2 = GameObject.Find ("LobbyTankPosition" + thisPos);
-								Immortal<UI_Eff>.instance.SpawnTankAtAnchor(ref stageArray[thisPos], obj2, "lobby", tileID, thisPos, false);
+								GameObject plateObj = GameObject.Find ("LobbyTankPosition" + thisPos);
+								Immortal<UI_Eff>.instance.SpawnTankAtAnchor(ref stageArray[thisPos], plateObj, "lobby", selectedTankID, thisPos, false);
 
 								TankListPlate.instance.ReleaseBtnSetActive(thisPos, true);
 
@@ -401,14 +395,14 @@ public class DeployCtl : MonoBehaviour
 						ItemDB.ItemInfo origin = StaticDataManager.GetItemInfo(itemID);
 						ItemDB.ItemInfo res = StaticDataManager.GetItemInfo(itemID_res);
 						
-						string temp = StaticDataManager.GetTxtLocalizeInfo("SECRETBOX_REWARD").txt;
-						desc = string.Format(temp, origin.name, res.name, quantity);						
+						string format = StaticDataManager.GetTxtLocalizeInfo("SECRETBOX_REWARD").txt;
+						desc = string.Format(format, origin.name, res.name, quantity);						
 						
 					}else{
 						
-						string temp = StaticDataManager.GetTxtLocalizeInfo("GET_POST_ITEM").txt;
+						string format = StaticDataManager.GetTxtLocalizeInfo("GET_POST_ITEM").txt;
 						
-						desc = string.Format(temp, StaticDataManager.GetItemInfo(itemID_res).name, quantity);
+						desc = string.Format(format, StaticDataManager.GetItemInfo(itemID_res).name, quantity);
 					}
 					
 					// 인벤 저장해주고

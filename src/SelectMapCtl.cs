@@ -12,7 +12,6 @@ public class SelectMapCtl : MonoBehaviour
 	private GameObject battleBG;
 	private string curMapName;
 
-	private static Dictionary<string, int> df = new Dictionary<string, int>();
 
 	private static SelectMapCtl Instance = null;
 	/// <summary>
@@ -345,14 +344,14 @@ public class SelectMapCtl : MonoBehaviour
 			{
 				GameObject.Find("UI_SelectMap").GetComponent<UI_SelectMap>().SetActiveBlockingPanel(false);
 
-				string info1 = (string)vNode["info"];
+				string clearInfo = (string)vNode["info"];
 				// Info N means there is no clear list; the blocking panel has already been lifted
 				// above.
-				if(info1 == "N")return;
-				string info2 = (string)vNode["info_hard"];
-				string info3 = (string)vNode["info_hell"];
+				if(clearInfo == "N")return;
+				string clearInfoHard = (string)vNode["info_hard"];
+				string clearInfoHell = (string)vNode["info_hell"];
 
-				GameObject.Find("UI_SelectMap").GetComponent<UI_SelectMap>().GoStageListPanel(info1,info2,info3);
+				GameObject.Find("UI_SelectMap").GetComponent<UI_SelectMap>().GoStageListPanel(clearInfo,clearInfoHard,clearInfoHell);
 			}
 				
 				break;
@@ -380,13 +379,13 @@ public class SelectMapCtl : MonoBehaviour
 		}
 		
 		curMapName = mapName;
-		GameObject _Obj = Resources.Load(GameDefine.BattleBgPrefabPath + mapName) as GameObject;
+		GameObject mapPrefab = Resources.Load(GameDefine.BattleBgPrefabPath + mapName) as GameObject;
 		
 		//해당 배경 맵이 없을 경우 01번 맵으로 보여줍니다
-		if(_Obj == null){
+		if(mapPrefab == null){
 			battleBG = Instantiate( Resources.Load(GameDefine.BattleBgPrefabPath + "BattleMap01_01" )) as GameObject;
 		}else{
-			battleBG = Instantiate( _Obj ) as GameObject;
+			battleBG = Instantiate( mapPrefab ) as GameObject;
 		}
 		
 		battleBG.transform.position = new Vector3(105f, 1.6f, 0f);

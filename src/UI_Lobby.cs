@@ -107,7 +107,7 @@ public class UI_Lobby : MonoBehaviour {
 			if(InstanceDataManager.tutorial_Step == 0)
 			{
 				GameObject preAsset = Instantiate(Resources.Load(GameDefine.TutorialPrefabPath + "Tutorial1_Step1")) as GameObject;
-				preAsset.transform.parent = ((Transform)transform);
+				preAsset.transform.parent = transform;
 				preAsset.transform.localPosition = new Vector3(0,0,0);
 				preAsset.transform.localScale = new Vector3(1,1,1);
 				InstanceDataManager.tutorial_Step = 1;
@@ -118,7 +118,7 @@ public class UI_Lobby : MonoBehaviour {
 				// target.
 				TankListPlate.instance.ScrollviewDragOff();
 				GameObject preAsset = Instantiate(Resources.Load(GameDefine.TutorialPrefabPath + "Tutorial1_Step4")) as GameObject;
-				preAsset.transform.parent = ((Transform)transform);
+				preAsset.transform.parent = transform;
 				preAsset.transform.localPosition = new Vector3(0,0,0);
 				preAsset.transform.localScale = new Vector3(1,1,1);
 				InstanceDataManager.tutorial_Step = 4;
@@ -129,7 +129,7 @@ public class UI_Lobby : MonoBehaviour {
 			if(InstanceDataManager.tutorial_Step == 0)
 			{
 				GameObject preAsset = Instantiate(Resources.Load(GameDefine.TutorialPrefabPath + "Tutorial2_Step4")) as GameObject;
-				preAsset.transform.parent = ((Transform)transform);
+				preAsset.transform.parent = transform;
 				preAsset.transform.localPosition = new Vector3(0,0,0);
 				preAsset.transform.localScale = new Vector3(1,1,1);
 				// Input stays blocked until the reward reply arrives. If it never arrives, the 10
@@ -147,7 +147,7 @@ public class UI_Lobby : MonoBehaviour {
 			if(InstanceDataManager.tutorial_Step == 0)
 			{
 				GameObject preAsset = Instantiate(Resources.Load(GameDefine.TutorialPrefabPath + "Tutorial2_Step4")) as GameObject;
-				preAsset.transform.parent = ((Transform)transform);
+				preAsset.transform.parent = transform;
 				preAsset.transform.localPosition = new Vector3(0,0,0);
 				preAsset.transform.localScale = new Vector3(1,1,1);
 				// Steps 4 and 5 share the same prefab, but only step 5 advances tutorial_Step.
@@ -157,7 +157,7 @@ public class UI_Lobby : MonoBehaviour {
 			else if(InstanceDataManager.tutorial_Step == 8)
 			{
 				GameObject preAsset = Instantiate(Resources.Load(GameDefine.TutorialPrefabPath + "Tutorial2_Step9")) as GameObject;
-				preAsset.transform.parent = ((Transform)transform);
+				preAsset.transform.parent = transform;
 				preAsset.transform.localPosition = new Vector3(0,0,0);
 				preAsset.transform.localScale = new Vector3(1,1,1);
 				// tutorial_Step is reset and scenarioStep moves to 6 here, so this branch runs
@@ -166,7 +166,7 @@ public class UI_Lobby : MonoBehaviour {
 
 				InstanceDataManager.userAccountData.scenarioStep = 6;
 				CrossCtl.instance.SendScenarioSetpReq();
-				if( PlayerPrefs.GetInt("language") == 1 )
+				if( PlayerPrefs.GetInt("language") == (int)GAME_LANGUAGE_TYPE.Eng )
 				{
 					// Language 1 needs a different countdown label position. Tutorial_End sets it
 					// again on every tick.
@@ -181,7 +181,7 @@ public class UI_Lobby : MonoBehaviour {
 			if(InstanceDataManager.tutorial_Step == 0)
 			{
 				GameObject preAsset = Instantiate(Resources.Load(GameDefine.TutorialPrefabPath + "Tutorial3_Step1")) as GameObject;
-				preAsset.transform.parent = ((Transform)transform);
+				preAsset.transform.parent = transform;
 				preAsset.transform.localPosition = new Vector3(0,0,0);
 				preAsset.transform.localScale = new Vector3(1,1,1);
 				InstanceDataManager.tutorial_Step = 1;
@@ -267,7 +267,7 @@ public class UI_Lobby : MonoBehaviour {
 		string strLabel = transform.Find("Tutorial2_Step9(Clone)/messageBox/TimeLabelSec").GetComponent<UILabel>().text;
 		int nTime = int.Parse(strLabel) - 1;
 		transform.Find("Tutorial2_Step9(Clone)/messageBox/TimeLabelSec").GetComponent<UILabel>().text = "" + nTime;
-		if( PlayerPrefs.GetInt("language") == 1 )
+		if( PlayerPrefs.GetInt("language") == (int)GAME_LANGUAGE_TYPE.Eng )
 		{
 			transform.Find("Tutorial2_Step9(Clone)/messageBox/TimeLabelSec").localPosition = new Vector3(100,-118,0);
 		}
@@ -283,7 +283,7 @@ public class UI_Lobby : MonoBehaviour {
 	/// </summary>
 	void OnButton_Forum(GameObject btnObj)
     {
-		if( PlayerPrefs.GetInt("language") == 1 )
+		if( PlayerPrefs.GetInt("language") == (int)GAME_LANGUAGE_TYPE.Eng )
 		{
 			Application.OpenURL( "http://community.example/" );
 		}
@@ -494,7 +494,7 @@ public class UI_Lobby : MonoBehaviour {
 		TankListPlate.instance.transform.Find("Tutorial1_Step5(Clone)").gameObject.SetActive(false);
 		
 		GameObject preAsset = Instantiate(Resources.Load(GameDefine.TutorialPrefabPath + "Tutorial1_Step6")) as GameObject;
-		preAsset.transform.parent = ((Transform)transform);
+		preAsset.transform.parent = transform;
 		preAsset.transform.localPosition = new Vector3(0,0,0);
 		preAsset.transform.localScale = new Vector3(1,1,1);
 		InstanceDataManager.tutorial_Step = 6;
@@ -512,7 +512,7 @@ public class UI_Lobby : MonoBehaviour {
 			SetBlockingPanelEnable(false);
 
 			string strMSG = string.Empty;
-			if( PlayerPrefs.GetInt("language") == 0)
+			if( PlayerPrefs.GetInt("language") == (int)GAME_LANGUAGE_TYPE.Kor)
 				strMSG = "서버와 연결이 끊어졌습니다.\n게임을 다시 시작합니다.";
 			else
 				strMSG = "Connection with the server has been lost.\nRestart the game.";

@@ -339,7 +339,7 @@ public class UI_SelectMap : MonoBehaviour
 
         // Campaigns at or past MaxOpenCampaign still get labels and background, but no server
         // request, so the stage list never opens for them.
-        if((int)campaignID >= (int)GameDefine.MaxOpenCampaign)
+        if(campaignID >= GameDefine.MaxOpenCampaign)
         {
             return;
         }
@@ -371,8 +371,7 @@ public class UI_SelectMap : MonoBehaviour
         // 클리어 리스트
         for(int n=0; n < _clearInfoList.Count; n++)
         {
-            int clearInfoIdx = _clearInfoList[n];
-            InstanceDataManager.curStageClearList.Add(clearInfoIdx); // 클리어 스테이지 정보
+            InstanceDataManager.curStageClearList.Add(_clearInfoList[n]); // 클리어 스테이지 정보
         }
 
         // 클리어 UI
@@ -475,7 +474,7 @@ public class UI_SelectMap : MonoBehaviour
             // 네트워크 종료 
             string popStr = string.Empty;
             // Language 0 gets Korean text; every other value falls back to English.
-            if(PlayerPrefs.GetInt("language") == 0)
+            if(PlayerPrefs.GetInt("language") == (int)GAME_LANGUAGE_TYPE.Kor)
             {
                 popStr = "서버와 연결이 끊어졌습니다.\n게임을 다시 시작합니다.";
             }

@@ -190,9 +190,9 @@ public class UI_UserDataLabel : MonoBehaviour
 		}	
 		
 		string format = "00";
-		string sStringName 	= leftMin.ToString(format);
-		string sStringName2 = leftSec.ToString(format);
-		label_Fuel_Time.text =  sStringName + ":" + sStringName2;
+		string minText 	= leftMin.ToString(format);
+		string secText = leftSec.ToString(format);
+		label_Fuel_Time.text =  minText + ":" + secText;
 		
 		if( null != GameObject.Find("UI_Lobby") )
 		{
