@@ -26,7 +26,7 @@ public class EntryManager : Singleton<EntryManager> {
 	int[] battle_memberID = new int[]{-1,-1,-1,-1,-1,-1,-1,-1,-1};
 	int[] battle_memberID_enemy = new int[]{-1,-1,-1,-1,-1,-1,-1,-1,-1};	// 적 데이터 ID
 	int[] battle_memberLV_enemy = new int[]{-1,-1,-1,-1,-1,-1,-1,-1,-1};
-	int[] battle_member_needFuel = new int[9] ;
+	int[] battle_member_needFuel = new int[GameDefine.MaxBattleMember] ;
 
 	List<SkillDB.SkillInfo> battle_skill_list = new List<SkillDB.SkillInfo>();
 
@@ -123,14 +123,14 @@ public class EntryManager : Singleton<EntryManager> {
 	/// </summary>
 	public void InitBattleMember(){
 
-		for( int i = 0; i < 9; ++i ){
+		for( int i = 0; i < GameDefine.MaxBattleMember; ++i ){
 			battle_memberID[i] = -1;
 			battle_memberID_enemy[i] = -1;
 			battle_member_needFuel[i] = 0;
 		}
 	}
 	public void InitBattleMember_OnlyEnemy(){
-		for( int i = 0; i < 9; ++i ){
+		for( int i = 0; i < GameDefine.MaxBattleMember; ++i ){
 			battle_memberID_enemy[i] = -1;
 		}
 	}
@@ -140,19 +140,17 @@ public class EntryManager : Singleton<EntryManager> {
 	/// </summary>
 	public int GetBattleMemberNeedStar()
 	{
-		int pivotNeedStar = 0;
+		int needStar = 0;
 
 		for( int i = 0; i < battle_memberID.Length; ++i ){
 			if( battle_memberID[i] == -1 ){
 				continue;
 			}
 
-			int starVal = InstanceDataManager.GetHasTankInfo( battle_memberID[i] ).star;
-			
-			pivotNeedStar += starVal;
+			needStar += InstanceDataManager.GetHasTankInfo( battle_memberID[i] ).star;
 		}
 
-		return pivotNeedStar;
+		return needStar;
 	}
 
 	public int GetBattleMemberNeedLevel()
@@ -165,9 +163,7 @@ public class EntryManager : Singleton<EntryManager> {
 				continue;
 			}
 
-			int lvVal = InstanceDataManager.GetHasTankInfo( battle_memberID[i] ).lv;
-			
-			needLevel += lvVal;
+			needLevel += InstanceDataManager.GetHasTankInfo( battle_memberID[i] ).lv;
 		}
 
 		return needLevel;
@@ -322,8 +318,7 @@ public class EntryManager : Singleton<EntryManager> {
 	/// </summary>
 	public int GetBattlePower(int totalLv, int totalStar)
 	{
-		int battlePower = totalLv + totalStar*10;
-		return battlePower;
+		return totalLv + totalStar*10;
 	}
 
 	/// <summary>

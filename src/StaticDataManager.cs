@@ -194,20 +194,20 @@ public class StaticDataManager{
 			return;
 		}
 
-		TankDB.TankInfo improved = tankDatabase.TankInfoDic[ tankId ];
+		TankDB.TankInfo baseInfo = tankDatabase.TankInfoDic[ tankId ];
 
-		clone.id 			= improved.id;
-		clone.name 			= improved.name;
-		clone.prefabName 	= improved.prefabName;
-		clone.type 			= improved.type;
-		clone.startGrade 	= improved.startGrade;
-		clone.maxGrade	 	= improved.maxGrade;
-		clone.powerFactor 	= improved.powerFactor;
+		clone.id 			= baseInfo.id;
+		clone.name 			= baseInfo.name;
+		clone.prefabName 	= baseInfo.prefabName;
+		clone.type 			= baseInfo.type;
+		clone.startGrade 	= baseInfo.startGrade;
+		clone.maxGrade	 	= baseInfo.maxGrade;
+		clone.powerFactor 	= baseInfo.powerFactor;
 
 		if( isEnemy ){
-			clone.atk = improved.atk;
-			clone.def = improved.def;
-			clone.hp = improved.hp;
+			clone.atk = baseInfo.atk;
+			clone.def = baseInfo.def;
+			clone.hp = baseInfo.hp;
 		}else{
 			// Player tanks take grade and stats from the owned record, overwriting the table's
 			// startGrade copied above; tankLV is only written on this path.

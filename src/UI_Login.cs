@@ -24,7 +24,7 @@ public class UI_Login : MonoBehaviour
 	
 		TextAsset textAsset1, textAsset2, textAsset3; 
 		// Language 0 loads the Korean terms texts and any other value loads the English ones.
-		if(PlayerPrefs.GetInt("language") == 0)
+		if(PlayerPrefs.GetInt("language") == (int)GAME_LANGUAGE_TYPE.Kor)
 		{
 			textAsset1 = (TextAsset)Resources.Load("JSON/Txt_kor_service1");
 			textAsset2 = (TextAsset)Resources.Load("JSON/Txt_kor_service2");

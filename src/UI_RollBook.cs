@@ -27,7 +27,6 @@ public class UI_RollBook : MonoBehaviour {
     /// 겅바르기 시스템 출석을 체크하는 곳.
     /// </summary>
     private void SetDateSlotList() {
-        int _checkCount = InstanceDataManager.userAccountData.rollBook;
         // Covers days 1 to 28, each of which needs a child named "date" plus its number under
         // PopupBox.
         for (int i = 1; i < 29; i++) {
@@ -95,7 +94,7 @@ public class UI_RollBook : MonoBehaviour {
         var alarmBoxTxt = string.Empty;
         var rollBook = StaticDataManager.GetRollBookInfo(InstanceDataManager.userAccountData.rollBook);
         var itemInfo = StaticDataManager.GetItemInfo(rollBook.itemId);
-        var reward1 = StaticDataManager.GetTxtLocalizeInfo("ROLLBOOK_REWARD").txt;
+        var rewardFormat = StaticDataManager.GetTxtLocalizeInfo("ROLLBOOK_REWARD").txt;
         // Items 10 to 14 show a quantity with the count unit and a note that they went to the
         // mailbox; other items show the bare quantity.
         switch(rollBook.itemId) {
@@ -104,11 +103,11 @@ public class UI_RollBook : MonoBehaviour {
             case 12:
             case 13:
             case 14:
-                var reward2 = rollBook.quantity + StaticDataManager.GetTxtLocalizeInfo("COUNT").txt;
-                alarmBoxTxt = string.Format( reward1, itemInfo.name, reward2 + "(" + StaticDataManager.GetTxtLocalizeInfo("POSTBOX").txt + ")" );
+                var quantityText = rollBook.quantity + StaticDataManager.GetTxtLocalizeInfo("COUNT").txt;
+                alarmBoxTxt = string.Format( rewardFormat, itemInfo.name, quantityText + "(" + StaticDataManager.GetTxtLocalizeInfo("POSTBOX").txt + ")" );
                 break;
             default:
-                alarmBoxTxt = string.Format( reward1, itemInfo.name, rollBook.quantity );
+                alarmBoxTxt = string.Format( rewardFormat, itemInfo.name, rollBook.quantity );
                 break;
         }
         PopupBoxCtrl.instance.OpenPopup(transform, alarmBoxTxt, null);

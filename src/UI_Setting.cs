@@ -62,7 +62,7 @@ public class UI_Setting : MonoBehaviour
 
 		// Language 0 is Korean and 1 is English. The chosen language's button is drawn in color
 		// and the other one grayed.
-		if(PlayerPrefs.GetInt("language") == 0)
+		if(PlayerPrefs.GetInt("language") == (int)GAME_LANGUAGE_TYPE.Kor)
 		{
 			btn_English.GetComponent<UISprite>().GrayScale(true);
 			btn_Korean.GetComponent<UISprite>().GrayScale(false);
@@ -95,7 +95,7 @@ public class UI_Setting : MonoBehaviour
 	{
 		btn_English.GetComponent<UISprite>().GrayScale(false);
 		btn_Korean.GetComponent<UISprite>().GrayScale(true);
-		PlayerPrefs.SetInt("language", 1);
+		PlayerPrefs.SetInt("language", (int)GAME_LANGUAGE_TYPE.Eng);
 		
 		LanguageChange();
 	}
@@ -103,7 +103,7 @@ public class UI_Setting : MonoBehaviour
 	{
 		btn_English.GetComponent<UISprite>().GrayScale(true);
 		btn_Korean.GetComponent<UISprite>().GrayScale(false);
-		PlayerPrefs.SetInt("language", 0);
+		PlayerPrefs.SetInt("language", (int)GAME_LANGUAGE_TYPE.Kor);
 		
 		LanguageChange();
 	}

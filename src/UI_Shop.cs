@@ -17,8 +17,8 @@ public class UI_Shop : MonoBehaviour
 				Instance = GameObject.FindObjectOfType(typeof(UI_Shop)) as UI_Shop;
 				if( null == Instance ) 
 				{
-					GameObject instance = new GameObject("UI_Shop");
-					Instance = instance.AddComponent<UI_Shop>();
+					GameObject container = new GameObject("UI_Shop");
+					Instance = container.AddComponent<UI_Shop>();
 				}
 			}
 			return Instance;
@@ -105,7 +105,7 @@ public class UI_Shop : MonoBehaviour
 			SetUiInputBlock(false);
 			
 			string msg = string.Empty;
-			if(PlayerPrefs.GetInt("language") == 0)
+			if(PlayerPrefs.GetInt("language") == (int)GAME_LANGUAGE_TYPE.Kor)
 			{
 				msg = "서버와 연결이 끊어졌습니다.\n게임을 다시 시작합니다.";
 			}
