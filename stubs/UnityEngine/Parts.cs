@@ -73,7 +73,7 @@ namespace UnityEngine {
 	public class Renderer : Component {
 		Material mat = new Material();
 
-		public Material material { get { return mat; } set { mat = value; } }
+		public Material material { get { return mat; } }
 	}
 
 	public class MeshRenderer : Renderer {
